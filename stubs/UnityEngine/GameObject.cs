@@ -1,0 +1,144 @@
+// Plain stand-in for the Unity engine: GameObject, Component, Behaviour and MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> components = new List<Component>();
+        internal bool isAsset;
+        internal bool keepOnLoad;
+        bool active = true;
+        public string tag { get; set; } = "Untagged";
+        public int layer { get; set; }
+        public Transform transform { get; }
+        public GameObject gameObject => this;
+
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name, params Type[] components)
+        {
+            this.name = name;
+            isAsset = Engine.BuildingAssets;
+            transform = new Transform();
+            Attach(transform);
+            Engine.Register(this);
+            foreach (var t in components) AddComponent(t);
+        }
+
+        internal void Attach(Component c) { c.go = this; components.Add(c); }
+
+        public bool activeSelf => active;
+        public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public void SetActive(bool value)
+        {
+            if (active == value) return;
+            active = value;
+            if (value && activeInHierarchy) Engine.AwakeTree(this);
+        }
+        public bool CompareTag(string t) => tag == t;
+        public SceneManagement.Scene scene => new SceneManagement.Scene(Engine.ActiveSceneName);
+
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type t)
+        {
+            var c = (Component)Activator.CreateInstance(t, true);
+            Attach(c);
+            if (activeInHierarchy && !isAsset && !Engine.Suspended) Engine.AwakeComponent(c);
+            return c;
+        }
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type t) => components.FirstOrDefault(c => !c.destroyed && t.IsInstanceOfType(c));
+        public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            Collect(transform, includeInactive, list);
+            return list.ToArray();
+        }
+        static void Collect<T>(Transform t, bool includeInactive, List<T> list)
+        {
+            if (!includeInactive && !t.gameObject.activeInHierarchy) return;
+            list.AddRange(t.gameObject.GetComponents<T>());
+            foreach (Transform c in t) Collect(c, includeInactive, list);
+        }
+        public T GetComponentInParent<T>()
+        {
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                T c = t.gameObject.GetComponent<T>();
+                if (c != null) return c;
+            }
+            return default;
+        }
+
+        public static GameObject Find(string name) => Engine.SceneObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+        public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+    }
+
+    public class Component : Object
+    {
+        internal GameObject go;
+        public GameObject gameObject => go;
+        public Transform transform => go?.transform;
+        public override string name { get => go.name; set => go.name = value; }
+        public string tag { get => go.tag; set => go.tag = value; }
+        public bool CompareTag(string t) => go.tag == t;
+        public T GetComponent<T>() => go.GetComponent<T>();
+        public Component GetComponent(Type t) => go.GetComponent(t);
+        public T[] GetComponents<T>() => go.GetComponents<T>();
+        public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
+        public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
+        public bool TryGetComponent<T>(out T c) { c = GetComponent<T>(); return c != null; }
+    }
+
+    public class Behaviour : Component
+    {
+        public bool enabled { get; set; } = true;
+        public bool isActiveAndEnabled => enabled && go != null && go.activeInHierarchy;
+    }
+
+    public sealed class Coroutine
+    {
+        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly MonoBehaviour owner;
+        internal float waitUntil;
+        internal Coroutine waitFor;
+        internal bool done;
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+    }
+
+    public class YieldInstruction { }
+    public sealed class WaitForSeconds : YieldInstruction
+    {
+        internal readonly float seconds;
+        public WaitForSeconds(float seconds) { this.seconds = seconds; }
+    }
+
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
+        public Coroutine StartCoroutine(string methodName) =>
+            StartCoroutine((IEnumerator)Engine.FindMethod(GetType(), methodName)?.Invoke(this, null));
+        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this);
+
+        public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);
+        public void CancelInvoke() => Engine.CancelInvoke(this, null);
+        public void CancelInvoke(string methodName) => Engine.CancelInvoke(this, methodName);
+        public bool IsInvoking(string methodName) => Engine.IsInvoking(this, methodName);
+
+        public static void print(object message) => Debug.Log(message);
+    }
+}
