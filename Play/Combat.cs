@@ -50,13 +50,101 @@ namespace Play
             Zombie("zombie", 200, false);
             Zombie("conezombie", 640, true);
             Zombie("dodgezombie", 200, false, dodges: true);
+            Zombie("树人zombie", 300, false, "树人");
+
+            var hit = all["peaHit"];
+            Shot<PeaBullet6>("PeaBullet6", "bullet", 60, 15, (go, b) => { Set(b, "bulletSpeed", 300f); Set(b, "afterHitPrefab", hit); });
+            Shot<PeaBullet7>("PeaBullet7", "bullet2", 20, 15, (go, b) => Set(b, "bulletSpeed", 400f));
+            Shot<穿透泡泡>("穿透泡泡", "bullet", 10, 20, (go, b) => Set(b, "bulletSpeed", 300f));
+            Shot<喷泉豌豆>("喷泉豌豆", "bullet", 20, 15, (go, b) => { Set(b, "bulletSpeed", 250f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
+            Shot<火球>("火球", "bullet", 40, 15, (go, b) => { Set(b, "bulletSpeed", 400f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
+            foreach (var (path, damage) in new[] { ("植物/子弹/小流星", 20f), ("植物/子弹/大流星", 40f) })
+            {
+                Shot<流星>(path, "bullet", damage, 20, (go, b) => { Set(b, "bulletSpeed", 300f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
+                Resources.Register(path, all[path]);
+            }
+
+            Plant<豌豆喷泉>("豌豆喷泉", (go, p) =>
+            {
+                Obj("BulletFire", go.transform, 0, 30);
+                Set(p, "PeaBulletPrefab", all["喷泉豌豆"]); Set(p, "CD", 2f);
+                Shooter(go, "IsAttack");
+            });
+            Plant<保龄球>("保龄球", (go, p) =>
+            {
+                Obj("BulletFire", go.transform, 40, 0);
+                Set(p, "PeaBulletPrefabs", new[] { all["PeaBullet2"], all["PeaBullet3"] }); Set(p, "CD", 3f);
+                Shooter(go, "IsAttack");
+            });
+            Effect("huijin");
+            Plant<Umbrella>("Umbrella", (go, p) =>
+            {
+                Set(p, "peabulletPrefab", all["PeaBullet"]); Set(p, "afterHitPrefab", hit); Set(p, "huijin", all["huijin"]);
+                Anim(go, Clip("attack", 0.5f, boolParam: "IsAttack"), Clip("idle", 1f));
+            }, "umbrella");
+            Plant<Umbrella2>("Umbrella2", (go, p) =>
+            {
+                Set(p, "peabulletPrefab", all["PeaBullet4"]); Set(p, "peabulletPrefab2", all["PeaBullet"]); Set(p, "afterHitPrefab", hit);
+                Anim(go, Clip("attack", 0.5f, boolParam: "IsAttack"), Clip("idle", 1f));
+            }, "umbrella");
+            Make("huoshu", go => { go.layer = LayerMask.NameToLayer("plant"); Sprite(go, "plants"); Box(go, 100, 120); Add<huoshu>(go, ("peabulletPrefab", all["火球"])); });
+            Make("huoshu2", go => { go.layer = LayerMask.NameToLayer("plant"); Sprite(go, "plants"); Box(go, 100, 120); Add<huoshu2>(go, ("peabulletPrefab", all["火球"])); });
+            Make("火焰", go => { Sprite(go, "effect"); Box(go, 150, 150); Body(go); Add<火焰>(go); });
+            foreach (var tag in new[] { "tengman", "tengman1", "tengman2" })
+                Make(tag, go => { go.tag = tag; go.layer = LayerMask.NameToLayer("wallet"); Sprite(go, "plants"); Box(go, 100, 120); });
+
+            Make("PushCart", go =>
+            {
+                go.tag = "bullet3";
+                Sprite(go, "plants");
+                Box(go, 80, 80);
+                Obj("BulletFire", go.transform, 40, 20);
+                Add<PushCart>(go, ("hitDamage", 10000f), ("AttackArea", 2000f), ("PeaBulletPrefab", all["PeaBullet"]), ("zombieLayer", (LayerMask)Mask("zombie")));
+                Anim(go, Clip("drive", 0.5f, boolParam: "IsAttack", events: new[] { (0.25f, "Attack") }), Clip("idle", 1f));
+            });
+
+            for (int i = 1; i <= Scenes.Levels; i++)
+            {
+                string next = i < Scenes.Levels ? "level1-" + (i + 1) : Scenes.Boss;
+                Make("trophy " + next, go =>
+                {
+                    Sprite(go, "UI", 50);
+                    Box(go, 100, 100);
+                    Add<Jiangbei>(go, ("levelToLoad", next), ("whitePrefab", all["白屏"]));
+                });
+            }
         }
         static void Specials() { }
     }
 
     public static partial class Scenes
     {
-        static void Fight(string name, string next) { }
+        /// <summary>Which zombies each level's waves send, by level number.</summary>
+        static string[] WaveZombies(int level) => level switch
+        {
+            1 => new[] { "zombie" },
+            2 => new[] { "zombie", "conezombie" },
+            _ => new[] { "zombie", "conezombie", "dodgezombie" },
+        };
+
+        /// <summary>A lawn mower per lane and the wave spawner (测试关卡1 to 4 in turn) with its zombies and trophies.</summary>
+        static void Fight(string name, string next)
+        {
+            for (int j = 0; j < 5; j++)
+                Object.Instantiate(Prefabs.Get("PushCart"), new Vector3(-640, 330 - 180 * j, 0), Quaternion.identity).name = "PushCart";
+            int level = int.Parse(name.Substring("level1-".Length));
+            var waves = Obj("测试关卡");
+            var zombies = System.Array.ConvertAll(WaveZombies(level), Prefabs.Get);
+            var trophy = Prefabs.Get("trophy " + next);
+            var fields = new (string, object)[] { ("zombiePrefabs", zombies), ("trophyPrefab1", trophy), ("trophyPrefab2", trophy), ("trophyPrefab3", trophy) };
+            switch ((level - 1) % 4)
+            {
+                case 0: Add<测试关卡1>(waves, fields); break;
+                case 1: Add<测试关卡2>(waves, fields); break;
+                case 2: Add<测试关卡3>(waves, fields); break;
+                default: Add<测试关卡4>(waves, fields); break;
+            }
+        }
         static void BossLevel() { Common(Boss); }
     }
 }

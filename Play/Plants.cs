@@ -59,8 +59,10 @@ namespace Play
         /// <summary>The clip playing while IsCD is set wins over the attack clip, whose event fires the shot.</summary>
         static void Shooter(GameObject go, params string[] attackBools)
         {
+            // Where the script picks one of several attack clips each frame, each fires as it begins.
+            float at = attackBools.Length > 1 ? 0f : 0.4f;
             var clips = new System.Collections.Generic.List<AnimationClip> { Clip("cd", 1f, boolParam: "IsCD") };
-            foreach (var b in attackBools) clips.Add(Clip(b, 0.5f, boolParam: b, events: new[] { (0.4f, "Attack") }));
+            foreach (var b in attackBools) clips.Add(Clip(b, 0.5f, boolParam: b, events: new[] { (at, "Attack") }));
             clips.Add(Clip("idle", 1f));
             Anim(go, clips.ToArray());
         }

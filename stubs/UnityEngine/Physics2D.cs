@@ -226,16 +226,18 @@ namespace UnityEngine
         /// <summary>OnTriggerEnter2D to both objects when a trigger pair with a rigidbody begins to overlap.</summary>
         internal static void SendTriggers()
         {
-            var live = Live();
+            // Sweep along x over boxes computed once a frame, so only neighbours are compared.
+            var live = Live().Select(c => (c, box: c.Bounds(), rb: c.attachedRigidbody)).OrderBy(e => e.box.Item1.x).ToList();
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < live.Count; i++)
-                for (int j = i + 1; j < live.Count; j++)
+                for (int j = i + 1; j < live.Count && live[j].box.Item1.x <= live[i].box.Item2.x; j++)
                 {
-                    Collider2D a = live[i], b = live[j];
+                    var (a, ab, ra) = live[i];
+                    var (b, bb, rbb) = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    Rigidbody2D ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
                     if (ra == null && rbb == null) continue;
                     if (ra != null && ra == rbb) continue;
+                    if (ab.Item2.y < bb.Item1.y || bb.Item2.y < ab.Item1.y) continue;
                     if (!Overlaps(a, b)) continue;
                     now.Add((a, b));
                 }
