@@ -35,7 +35,9 @@ namespace UnityEngine
 
         public static void Print(string line) { Output.Add(line); Printer?.Invoke(line); }
 
-        internal static void Register(GameObject go) { if (!go.isAsset) objects.Add(go); }
+        /// <summary>Bumped whenever objects or components come, go or change activity, so queries can cache.</summary>
+        internal static int Version;
+        internal static void Register(GameObject go) { if (!go.isAsset) { objects.Add(go); Version++; } }
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed);
         internal static IEnumerable<T> FindAll<T>()
         {
@@ -202,6 +204,7 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj.destroyed) return;
+            Version++;
             if (obj is Transform tr) obj = tr.gameObject;
             if (obj is GameObject go)
             {

@@ -28,7 +28,7 @@ namespace UnityEngine
             foreach (var t in components) AddComponent(t);
         }
 
-        internal void Attach(Component c) { c.go = this; components.Add(c); }
+        internal void Attach(Component c) { c.go = this; components.Add(c); Engine.Version++; }
 
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -36,6 +36,7 @@ namespace UnityEngine
         {
             if (active == value) return;
             active = value;
+            Engine.Version++;
             if (value && activeInHierarchy) Engine.AwakeTree(this);
         }
         public bool CompareTag(string t) => tag == t;

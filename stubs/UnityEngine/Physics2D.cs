@@ -135,10 +135,16 @@ namespace UnityEngine
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
-        internal static void ResetState() => touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static void ResetState() { touching = new HashSet<(Collider2D, Collider2D)>(); cacheVersion = -1; }
 
         /// <summary>The colliders a query or a trigger can see: enabled, on active scene objects.</summary>
-        internal static List<Collider2D> Live() => Engine.FindAll<Collider2D>().Where(c => c.enabled).ToList();
+        static List<Collider2D> cache = new List<Collider2D>();
+        static int cacheVersion = -1;
+        internal static List<Collider2D> Live()
+        {
+            if (cacheVersion != Engine.Version) { cache = Engine.FindAll<Collider2D>().ToList(); cacheVersion = Engine.Version; }
+            return cache.Where(c => c.enabled && !c.destroyed).ToList();
+        }
 
         static bool InMask(Collider2D c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 

@@ -55,6 +55,7 @@ namespace UnityEngine
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
+            Engine.Version++;
             if (worldPositionStays)
             {
                 position = pos; rotation = rot;
