@@ -10,14 +10,16 @@ namespace Play
         /// A zombie driven by zombiecontroller and zombieFSM: its walk clip steps it, its attack clip
         /// bites, its Head shows when it dies; the cone sits under 头部 and the arm under 右手.
         /// </summary>
-        static GameObject Zombie(string name, int hp, bool cone, string tag = "zombie", bool dodges = false, System.Action<GameObject> extra = null)
+        static GameObject Zombie(string name, int hp, bool cone, string tag = "zombie", bool dodges = false, System.Action<GameObject> extra = null,
+            AnimationClip walk = null, bool capsule = false)
         {
             return Make(name, go =>
             {
                 go.tag = tag;
                 go.layer = LayerMask.NameToLayer("zombie");
                 Sprite(go, "zombie");
-                Box(go, 80, 150, false);
+                if (capsule) go.AddComponent<CapsuleCollider2D>().size = new Vector2(80, 150);
+                else Box(go, 80, 150, false);
                 Body(go);
                 var head = Obj("Head", go.transform, 0, 60);
                 Sprite(head, "zombie");
@@ -34,7 +36,7 @@ namespace Play
                     ("_totalHP", hp), ("hurt1", cone ? 500 : 0), ("hurt2", cone ? 350 : 0),
                     ("newImageSprite1", Blank), ("newImageSprite2", Blank));
                 Add<zombieFSM>(go);
-                Anim(go, Clip("walk", 1f, state: "walk", events: new[] { (0f, "StepWalk"), (0.5f, "StepWalk") }),
+                Anim(go, walk ?? Clip("walk", 1f, state: "walk", events: new[] { (0f, "StepWalk"), (0.5f, "StepWalk") }),
                     Clip("attack", 1f, state: "attack", events: new[] { (0.5f, "AttackOnce") }),
                     Clip("skill", 1f, state: "skill", events: new[] { (0f, "StepWalk1") }),
                     Clip("die", 2f, state: "die"));
@@ -44,7 +46,8 @@ namespace Play
 
         static void Combat()
         {
-            Effect("zombieAsh");
+            Effect("ash");
+            Make("zombieAsh", go => Add<death1>(go, ("prefab", all["ash"]), ("sortingLayersByYRanges", LaneLayers<death1.SortingLayerByYRange>())));
             Make("zombieHand", go => Sprite(go, "zombie"));
             Make("zombieCone", go => Sprite(go, "zombie"));
             Zombie("zombie", 200, false);
@@ -114,7 +117,23 @@ namespace Play
                 });
             }
         }
-        static void Specials() { }
+    }
+
+    public static partial class Prefabs
+    {
+        /// <summary>The five lanes' sorting layers by Y range, as death1 and death2 are set up.</summary>
+        static T[] LaneLayers<T>() where T : struct
+        {
+            var ranges = new T[5];
+            for (int j = 0; j < 5; j++)
+            {
+                object r = new T();
+                Set(r, "minY", 270f - 180 * j); Set(r, "maxY", 450f - 180 * j);
+                Set(r, "sortingLayerName", "zombie" + (j + 1)); Set(r, "sortingOrder", 0);
+                ranges[j] = (T)r;
+            }
+            return ranges;
+        }
     }
 
     public static partial class Scenes
@@ -124,7 +143,9 @@ namespace Play
         {
             1 => new[] { "zombie" },
             2 => new[] { "zombie", "conezombie" },
-            _ => new[] { "zombie", "conezombie", "dodgezombie" },
+            3 or 4 => new[] { "zombie", "conezombie", "dodgezombie" },
+            5 or 6 => new[] { "zombie", "conezombie", "zombie8", "植物僵尸", "jump1", "zombieskill1" },
+            _ => new[] { "conezombie", "dodgezombie", "舞王僵尸", "小丑僵尸", "Jump2", "zombieskill2", "zombieskill3", "zombieskill4" },
         };
 
         /// <summary>A lawn mower per lane and the wave spawner (测试关卡1 to 4 in turn) with its zombies and trophies.</summary>
@@ -133,6 +154,7 @@ namespace Play
             for (int j = 0; j < 5; j++)
                 Object.Instantiate(Prefabs.Get("PushCart"), new Vector3(-640, 330 - 180 * j, 0), Quaternion.identity).name = "PushCart";
             int level = int.Parse(name.Substring("level1-".Length));
+            if (level == 5) Conveyor();
             var waves = Obj("测试关卡");
             var zombies = System.Array.ConvertAll(WaveZombies(level), Prefabs.Get);
             var trophy = Prefabs.Get("trophy " + next);
@@ -145,6 +167,5 @@ namespace Play
                 default: Add<测试关卡4>(waves, fields); break;
             }
         }
-        static void BossLevel() { Common(Boss); }
     }
 }

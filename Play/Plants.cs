@@ -71,6 +71,7 @@ namespace Play
         {
             Plant<peashooter>("peashooter", (go, p) =>
             {
+                go.tag = "peashooter";
                 Obj("BulletFire", go.transform, 40, 25);
                 Set(p, "PeaBulletPrefab", all["PeaBullet"]); Set(p, "CD", 1.4f);
                 Shooter(go, "IsAttack");
@@ -84,6 +85,7 @@ namespace Play
             foreach (var (name, shot) in new[] { ("jianguo", "PeaBullet"), ("dreamjianguo", "PeaBullet2") })
                 Plant<jianguo>(name, (go, p) =>
                 {
+                    if (name == "jianguo") go.tag = "jianguo";
                     Obj("BulletFire1", go.transform, 40, 45); Obj("BulletFire2", go.transform, 40, 25); Obj("BulletFire3", go.transform, 40, 5);
                     Set(p, "PeaBulletPrefab", all[shot]);
                     Shooter(go, "IsAttack");
@@ -102,6 +104,7 @@ namespace Play
             });
             Plant<Sunflower>("Sunflower", (go, p) =>
             {
+                go.tag = "sunflower";
                 Sprite(Obj("Sun1", Obj("左头", go.transform, -20, 40).transform), "plants");
                 Sprite(Obj("Sun2", Obj("右头", go.transform, 20, 40).transform), "plants");
                 Set(p, "prefab", all["sun"]);
@@ -112,6 +115,7 @@ namespace Play
             Plant<阳光花盆>("阳光花盆");
             Plant<樱桃南瓜>("樱桃南瓜", (go, p) =>
             {
+                go.tag = "樱桃南瓜";
                 Sprite(Obj("2", Obj("南瓜", go.transform).transform), "plants");
                 Set(p, "newImageSprite1", Blank); Set(p, "newImageSprite2", Blank);
             });

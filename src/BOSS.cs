@@ -123,9 +123,9 @@ public class BOSS : MonoBehaviour
     {
         int layer1 = LayerMask.NameToLayer("plant");
         int layer2 = LayerMask.NameToLayer("wallet");
-        int layer3 = LayerMask.NameToLayer("unmbrella");
+        int layer3 = LayerMask.NameToLayer("umbrella");
 
-        // Removes every object on the plant, wallet or unmbrella layers within a radius of 50;
+        // Removes every object on the plant, wallet or umbrella layers within a radius of 50;
         // objects on any other layer are left alone.
         Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, 50f);
 

@@ -62,7 +62,7 @@ public class 小丑僵尸 : MonoBehaviour
             {
                 Destroy(hitCollider.gameObject);
             }
-            if (hitCollider.gameObject.layer == LayerMask.NameToLayer("unmbrella"))
+            if (hitCollider.gameObject.layer == LayerMask.NameToLayer("umbrella"))
             {
                 Destroy(hitCollider.gameObject);
             }
