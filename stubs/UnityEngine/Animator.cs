@@ -34,7 +34,6 @@ namespace UnityEngine
         public readonly List<AnimationClip> clips = new List<AnimationClip>();
         /// <summary>Played when no state was asked for and no bool clip is on.</summary>
         public AnimationClip defaultClip;
-        public AnimationClip[] animationClips => clips.ToArray();
     }
 
     public class Animator : Behaviour
@@ -60,7 +59,6 @@ namespace UnityEngine
         public void Play(int stateNameHash) => playedState = stateNameHash;
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
-        public void SetTrigger(string name) { }
         /// <summary>The clip playing now, as the host reads it.</summary>
         public AnimationClip CurrentClip => current;
 

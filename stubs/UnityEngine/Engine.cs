@@ -230,7 +230,6 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- scenes
         public static void RegisterScene(string name, Action build) => sceneBuilders[name] = build;
-        public static bool HasScene(string name) => sceneBuilders.ContainsKey(name);
         internal static void RequestLoad(string name) => pendingScene = name;
 
         /// <summary>Destroys every object not kept by DontDestroyOnLoad, builds the named scene, then runs its Awakes.</summary>
@@ -346,8 +345,6 @@ namespace UnityEngine
     {
         public static float time => (float)Engine.now;
         public static float deltaTime { get; internal set; }
-        public static float fixedDeltaTime => Engine.FrameTime;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => Engine.FrameCount;
     }
 }

@@ -77,9 +77,6 @@ namespace UnityEngine
     {
         public const float ScreenWidth = 1920, ScreenHeight = 1080;
         public float farClipPlane = 1000f;
-        public float nearClipPlane = 0.3f;
-        public bool orthographic = true;
-        public float orthographicSize = 540f;
 
         /// <summary>The first enabled camera on an active object tagged MainCamera.</summary>
         public static Camera main => Engine.FindAll<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
@@ -90,16 +87,5 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(s.x - ScreenWidth / 2 + c.x, s.y - ScreenHeight / 2 + c.y, s.z + c.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 w)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(w.x + ScreenWidth / 2 - c.x, w.y + ScreenHeight / 2 - c.y, w.z - c.z);
-        }
-    }
-
-    public static class Screen
-    {
-        public static int width => (int)Camera.ScreenWidth;
-        public static int height => (int)Camera.ScreenHeight;
     }
 }

@@ -29,15 +29,8 @@ namespace UnityEngine
         Vector2 v;
         RigidbodyType2D type;
         public float gravityScale = 1f;
-        public float mass = 1f;
-        public bool freezeRotation;
         public Vector2 velocity { get => v; set { if (type != RigidbodyType2D.Static) v = value; } }
-        public Vector2 linearVelocity { get => velocity; set => velocity = value; }
         public RigidbodyType2D bodyType { get => type; set { type = value; if (value == RigidbodyType2D.Static) v = Vector2.zero; } }
-        public bool isKinematic { get => type == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        public void MovePosition(Vector2 p) => position = p;
-        public void AddForce(Vector2 force) { if (type == RigidbodyType2D.Dynamic) velocity += force / mass; }
     }
 
     public abstract class Collider2D : Behaviour
@@ -55,7 +48,6 @@ namespace UnityEngine
         /// <summary>A circle or capsule as a segment with a radius; null for a box.</summary>
         internal virtual (Vector2, Vector2, float)? Round() => null;
         public bool OverlapPoint(Vector2 point) => Distance(point) <= 0;
-        public Bounds bounds { get { var b = Bounds(); return new Bounds((b.min + b.max) / 2, b.max - b.min); } }
     }
 
     public class BoxCollider2D : Collider2D
@@ -65,8 +57,8 @@ namespace UnityEngine
         {
             Vector2 d = p - Center;
             float dx = Mathf.Abs(d.x) - size.x / 2, dy = Mathf.Abs(d.y) - size.y / 2;
-            float outside = new Vector2(Mathf.Max(dx, 0), Mathf.Max(dy, 0)).magnitude;
-            return outside > 0 ? outside : Mathf.Max(dx, dy);
+            float outside = new Vector2(MathF.Max(dx, 0), MathF.Max(dy, 0)).magnitude;
+            return outside > 0 ? outside : MathF.Max(dx, dy);
         }
         internal override (Vector2, Vector2) Bounds() => (Center - size / 2, Center + size / 2);
     }
@@ -88,7 +80,7 @@ namespace UnityEngine
         internal override float Distance(Vector2 p)
         {
             bool vertical = direction == CapsuleDirection2D.Vertical;
-            float r = (vertical ? size.x : size.y) / 2, half = Mathf.Max(0, (vertical ? size.y : size.x) / 2 - r);
+            float r = (vertical ? size.x : size.y) / 2, half = MathF.Max(0, (vertical ? size.y : size.x) / 2 - r);
             Vector2 d = p - Center;
             Vector2 onAxis = vertical ? new Vector2(0, Mathf.Clamp(d.y, -half, half)) : new Vector2(Mathf.Clamp(d.x, -half, half), 0);
             return (d - onAxis).magnitude - r;
@@ -97,19 +89,10 @@ namespace UnityEngine
         internal override (Vector2, Vector2, float)? Round()
         {
             bool vertical = direction == CapsuleDirection2D.Vertical;
-            float r = (vertical ? size.x : size.y) / 2, half = Mathf.Max(0, (vertical ? size.y : size.x) / 2 - r);
+            float r = (vertical ? size.x : size.y) / 2, half = MathF.Max(0, (vertical ? size.y : size.x) / 2 - r);
             Vector2 axis = vertical ? new Vector2(0, half) : new Vector2(half, 0);
             return (Center - axis, Center + axis, r);
         }
-    }
-
-    public struct Bounds
-    {
-        public Vector3 center, size;
-        public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
-        public Vector3 extents => size / 2;
-        public Vector3 min => center - extents;
-        public Vector3 max => center + extents;
     }
 
     public struct RaycastHit2D
@@ -117,9 +100,7 @@ namespace UnityEngine
         public Collider2D collider { get; internal set; }
         public Vector2 point { get; internal set; }
         public float distance { get; internal set; }
-        public Vector2 normal { get; internal set; }
         public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
         public static implicit operator bool(RaycastHit2D h) => h.collider != null;
     }
 
@@ -131,7 +112,6 @@ namespace UnityEngine
     public static class Physics2D
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public const int AllLayers = -1;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 
@@ -150,10 +130,6 @@ namespace UnityEngine
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Live().Where(c => InMask(c, layerMask) && c.Distance(point) <= radius).ToArray();
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
-            OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) =>
-            OverlapCircleAll(point, 0, layerMask).FirstOrDefault();
         public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
         {
             Vector2 min = point - size / 2, max = point + size / 2;
@@ -182,7 +158,7 @@ namespace UnityEngine
             {
                 if (!InMask(c, layerMask)) continue;
                 float t = point ? (c.Distance(origin) <= 0 ? 0 : -1) : March(c, origin, dir, distance);
-                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t, normal = -dir });
+                if (t >= 0) hits.Add(new RaycastHit2D { collider = c, distance = t, point = origin + dir * t });
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }

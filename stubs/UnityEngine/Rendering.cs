@@ -21,10 +21,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture?.name ?? "" };
     }
 
     public enum TextureFormat { RGBA32, ARGB32, RGB24 }
@@ -39,7 +36,6 @@ namespace UnityEngine
             this.width = width; this.height = height; pixels = new Color[width * height];
         }
         public void SetPixel(int x, int y, Color c) => pixels[y * width + x] = c;
-        public Color GetPixel(int x, int y) => pixels[y * width + x];
         public void Apply() { }
     }
 
@@ -54,36 +50,27 @@ namespace UnityEngine
         public AudioClip clip;
         public bool loop;
         public float volume = 1f;
-        public bool playOnAwake;
-        [NonSerialized] bool playing;
-        public bool isPlaying => playing;
         public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1f);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) Engine.Print("[sound] " + c.name); }
-        public void Play() { if (clip != null) { playing = true; Engine.Print("[sound] " + clip.name + (loop ? " (loop)" : "")); } }
-        public void Stop() => playing = false;
+        public void Play() { if (clip != null) { Engine.Print("[sound] " + clip.name + (loop ? " (loop)" : "")); } }
     }
 
     public static class Debug
     {
         public static void Log(object message) => Engine.Print("[log] " + message);
-        public static void LogWarning(object message) => Engine.Print("[warning] " + message);
         public static void LogError(object message) => Engine.Print("[error] " + message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
     }
 
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
         public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     public static class GUI
     {
         public static Color color { get; set; } = Color.white;
-        public static void DrawTexture(Rect position, Texture2D image) { }
     }
 
     /// <summary>Prefabs the host registers under their Resources paths.</summary>
@@ -92,8 +79,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
         public static void Register(string path, Object asset) => assets[path] = asset;
         public static T Load<T>(string path) where T : Object => assets.TryGetValue(path, out var o) ? o as T : null;
-        public static Object Load(string path) => Load<Object>(path);
-        public static IEnumerable<string> Paths => assets.Keys;
     }
 }
 
@@ -123,7 +108,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite;
-        public float fillAmount = 1f;
     }
 
     public class Text : Graphic

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
         public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int i) => children[i];
         public IEnumerator GetEnumerator() => new List<Transform>(children).GetEnumerator();
 
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
@@ -33,7 +31,6 @@ namespace UnityEngine
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 right { get => rotation * Vector3.right; }
         public Vector3 up { get => rotation * Vector3.up; }
         public Vector3 forward { get => rotation * Vector3.forward; }
@@ -64,7 +61,6 @@ namespace UnityEngine
             }
             if (gameObject.activeInHierarchy && !Engine.Suspended) Engine.AwakeTree(gameObject);
         }
-        public void SetPositionAndRotation(Vector3 pos, Quaternion rot) { position = pos; rotation = rot; }
 
         /// <summary>Finds a descendant by a path of child names such as "a/b".</summary>
         public Transform Find(string path)
@@ -80,7 +76,6 @@ namespace UnityEngine
             return t;
         }
         public void DetachChildren() { foreach (var c in new List<Transform>(children)) c.SetParent(null, true); }
-        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
 
         public void Translate(Vector3 translation) => Translate(translation, Space.Self);
         public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
@@ -89,7 +84,5 @@ namespace UnityEngine
         {
             position += space == Space.World ? translation : TransformDirection(translation);
         }
-        public void Rotate(float x, float y, float z) => localRotation = localRotation * Quaternion.Euler(x, y, z);
-        public void Rotate(Vector3 e) => Rotate(e.x, e.y, e.z);
     }
 }

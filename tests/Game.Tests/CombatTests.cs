@@ -180,6 +180,28 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShotsHitAZombieOnceAndShowTheirHitEffect()
+        {
+            Start();
+            foreach (var (shot, damage) in new[] { ("PeaBullet", 20), ("火球", 40) })
+            {
+                var zombie = Spawn<zombiecontroller>("zombie", 0, 0);
+                var fired = G.Spawn(shot, -60, 0);
+                G.Wait(0.3f);
+                Assert.True(fired == null);
+                Assert.Equal(200 - damage, zombie.totalHP);
+                Assert.NotEmpty(G.FindAll("peaHit(Clone)"));
+                Object.Destroy(zombie.gameObject);
+                G.Wait(1);
+            }
+            var target = Spawn<zombiecontroller>("zombie", 0, -30);
+            var meteor = Spawn<流星>("植物/子弹/小流星", -30, 60);
+            G.Wait(0.3f);
+            Assert.Equal(180, target.totalHP);
+            Assert.True(Printed("[sound] 豌豆"));
+        }
+
+        [Fact]
         public void ArmedShotWaitsForAZombieNearby()
         {
             Start();

@@ -60,10 +60,13 @@ namespace Game.Tests
             G.Move(-370, 140);
             var preview = G.All<tranBox>().Single(t => t.PlantName == "植物7");
             Assert.Equal(new Vector3(-380, 150, 0), preview.transform.position);
+            var ghost = G.All<mousebox>().Single();
+            Assert.True(new Vector3(-370, 140, 0) == ghost.transform.position);
             int sun = G.Sun;
             G.Click(-370, 140);
             var plant = G.Find("植物7");
             Assert.Equal(new Vector3(-380, 150, 0), plant.transform.position);
+            Assert.True(ghost == null);
             Assert.Equal(sun - 150, G.Sun);
             Assert.False(GameManager.isPlacing);
             Assert.Equal(0, card.currCDTime, 1);
@@ -139,6 +142,21 @@ namespace Game.Tests
             Assert.InRange(renderer.color.a, 0.01f, 0.99f);
             G.Wait(1.3f);
             Assert.Empty(G.All<sun>());
+        }
+
+        [Fact]
+        public void BlueSunflowerMakesABlueSunWorthFifty()
+        {
+            Start("level1-1");
+            var flower = Spawn<bluesunflower>("bluesunflower", -380, -30);
+            G.Wait(5.1f);
+            var blue = G.All<bluesun>().Single();
+            Assert.Same(flower.transform, blue.transform.parent);
+            G.Wait(1);
+            int before = G.Sun;
+            G.Click(blue.transform.position.x, blue.transform.position.y);
+            G.Wait(1);
+            Assert.Equal(before + 50, G.Sun);
         }
 
         [Fact]
