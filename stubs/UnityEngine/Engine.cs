@@ -300,7 +300,6 @@ namespace UnityEngine
             }
             Input.SendMouseMessages();
             Run("Update");
-            Run("LateUpdate");
 
             foreach (var co in coroutines.ToArray())
             {

@@ -26,7 +26,7 @@ namespace UnityEngine
 
     public class Rigidbody2D : Component
     {
-        Vector2 v;
+        [NonSerialized] Vector2 v;
         RigidbodyType2D type;
         public float gravityScale = 1f;
         public Vector2 velocity { get => v; set { if (type != RigidbodyType2D.Static) v = value; } }
