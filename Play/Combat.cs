@@ -148,11 +148,16 @@ namespace Play
             _ => new[] { "conezombie", "dodgezombie", "舞王僵尸", "小丑僵尸", "Jump2", "zombieskill2", "zombieskill3", "zombieskill4" },
         };
 
-        /// <summary>A lawn mower per lane and the wave spawner (测试关卡1 to 4 in turn) with its zombies and trophies.</summary>
-        static void Fight(string name, string next)
+        static void LawnMowers()
         {
             for (int j = 0; j < 5; j++)
                 Object.Instantiate(Prefabs.Get("PushCart"), new Vector3(-640, 330 - 180 * j, 0), Quaternion.identity).name = "PushCart";
+        }
+
+        /// <summary>A lawn mower per lane and the wave spawner (测试关卡1 to 4 in turn) with its zombies and trophies.</summary>
+        static void Fight(string name, string next)
+        {
+            LawnMowers();
             int level = int.Parse(name.Substring("level1-".Length));
             if (level == 5) Conveyor();
             var waves = Obj("测试关卡");

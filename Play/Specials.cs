@@ -136,8 +136,7 @@ namespace Play
         {
             Common(Boss);
             Conveyor();
-            for (int j = 0; j < 5; j++)
-                Object.Instantiate(Prefabs.Get("PushCart"), new Vector3(-640, 330 - 180 * j, 0), Quaternion.identity).name = "PushCart";
+            LawnMowers();
             Object.Instantiate(Prefabs.Get("BOSS"), new Vector3(600, 0, 0), Quaternion.identity).name = "BOSS";
         }
     }

@@ -28,8 +28,6 @@ namespace UnityEngine
         /// <summary>Every line the engine prints: logs, errors, sounds and scene loads.</summary>
         public static readonly List<string> Output = new List<string>();
         public static Action<string> Printer = Console.WriteLine;
-        /// <summary>Exceptions thrown by the scripts' messages, as Unity would log them.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         class InvokeCall { public MonoBehaviour owner; public string method; public double due; public float repeat; public int frameAdded; }
 
@@ -38,7 +36,6 @@ namespace UnityEngine
         /// <summary>Bumped whenever objects or components come, go or change activity, so queries can cache.</summary>
         internal static int Version;
         internal static void Register(GameObject go) { if (!go.isAsset) { objects.Add(go); Version++; } }
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed);
         internal static IEnumerable<T> FindAll<T>()
         {
             foreach (var g in objects.ToArray())
@@ -74,7 +71,7 @@ namespace UnityEngine
             var ps = m.GetParameters();
             object[] args = ps.Length == 0 ? null : new object[] { arg ?? (ps[0].ParameterType.IsValueType ? Activator.CreateInstance(ps[0].ParameterType) : null) };
             try { m.Invoke(b, args); }
-            catch (TargetInvocationException e) { Errors.Add(e.InnerException); Print("[error] " + e.InnerException); }
+            catch (TargetInvocationException e) { Print("[error] " + e.InnerException); }
             return true;
         }
         public static void SendToObject(GameObject go, string name, object arg = null)
@@ -164,7 +161,7 @@ namespace UnityEngine
                 var top = co.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Errors.Add(e); Print("[error] " + e); co.done = true; return; }
+                catch (Exception e) { Print("[error] " + e); co.done = true; return; }
                 if (!more)
                 {
                     co.stack.Pop();
@@ -180,20 +177,10 @@ namespace UnityEngine
                 }
             }
         }
-        internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (var co in coroutines) if (co.owner == owner && co.stack.Contains(routine)) co.done = true;
-        }
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (var co in coroutines) if (ReferenceEquals(co.owner, owner)) co.done = true;
-        }
         internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat) =>
             invokes.Add(new InvokeCall { owner = owner, method = method, due = now + time, repeat = repeat, frameAdded = FrameCount });
         internal static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => ReferenceEquals(i.owner, owner) && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
         // ---------------------------------------------------------------- destroy
         internal static void ScheduleDestroy(Object obj, float t)
@@ -262,7 +249,7 @@ namespace UnityEngine
             objects.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear();
             pendingScene = null; now = 0; FrameCount = 0; ActiveSceneName = "";
             Time.timeScale = 1; Time.deltaTime = 0;
-            Output.Clear(); Errors.Clear();
+            Output.Clear();
             Input.ResetState();
             Physics2D.ResetState();
         }

@@ -17,15 +17,13 @@ namespace UnityEngine
         public Transform transform { get; }
         public GameObject gameObject => this;
 
-        public GameObject() : this("New Game Object") { }
-        public GameObject(string name, params Type[] components)
+        public GameObject(string name)
         {
             this.name = name;
             isAsset = Engine.BuildingAssets;
             transform = new Transform();
             Attach(transform);
             Engine.Register(this);
-            foreach (var t in components) AddComponent(t);
         }
 
         internal void Attach(Component c) { c.go = this; components.Add(c); Engine.Version++; }
@@ -40,7 +38,6 @@ namespace UnityEngine
             if (value && activeInHierarchy) Engine.AwakeTree(this);
         }
         public bool CompareTag(string t) => tag == t;
-        public SceneManagement.Scene scene => new SceneManagement.Scene(Engine.ActiveSceneName);
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type t)
@@ -67,7 +64,7 @@ namespace UnityEngine
         }
 
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
-            Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+            Engine.FindAll<GameObject>().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -99,8 +96,7 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
     }
 
-    public class YieldInstruction { }
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -112,7 +108,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutine(this, routine);
 
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.AddInvoke(this, methodName, time, repeatRate);

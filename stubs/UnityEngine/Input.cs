@@ -6,14 +6,12 @@ namespace UnityEngine
     public static class Input
     {
         const int Buttons = 3;
-        static readonly bool[] held = new bool[Buttons], down = new bool[Buttons], up = new bool[Buttons];
+        static readonly bool[] down = new bool[Buttons], up = new bool[Buttons];
         static readonly bool[] pendingDown = new bool[Buttons], pendingUp = new bool[Buttons];
         static GameObject pressedObject;
         public static Vector3 mousePosition { get; internal set; }
 
         public static bool GetMouseButtonDown(int button) => down[button];
-        public static bool GetMouseButtonUp(int button) => up[button];
-        public static bool GetMouseButton(int button) => held[button];
 
         /// <summary>Host side: the cursor to a world point, through the main camera.</summary>
         public static void MoveMouseToWorld(Vector2 world)
@@ -27,7 +25,7 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
-            for (int i = 0; i < Buttons; i++) held[i] = down[i] = up[i] = pendingDown[i] = pendingUp[i] = false;
+            for (int i = 0; i < Buttons; i++) down[i] = up[i] = pendingDown[i] = pendingUp[i] = false;
             pressedObject = null;
             mousePosition = new Vector3(Camera.ScreenWidth / 2, Camera.ScreenHeight / 2, 0);
         }
@@ -38,8 +36,6 @@ namespace UnityEngine
             {
                 down[i] = pendingDown[i];
                 up[i] = pendingUp[i] && !pendingDown[i];
-                if (pendingDown[i]) held[i] = true;
-                if (up[i]) held[i] = false;
                 pendingUp[i] = pendingDown[i] && pendingUp[i];
                 pendingDown[i] = false;
             }

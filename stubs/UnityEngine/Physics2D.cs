@@ -79,11 +79,10 @@ namespace UnityEngine
         public CapsuleDirection2D direction;
         internal override float Distance(Vector2 p)
         {
-            bool vertical = direction == CapsuleDirection2D.Vertical;
-            float r = (vertical ? size.x : size.y) / 2, half = MathF.Max(0, (vertical ? size.y : size.x) / 2 - r);
-            Vector2 d = p - Center;
-            Vector2 onAxis = vertical ? new Vector2(0, Mathf.Clamp(d.y, -half, half)) : new Vector2(Mathf.Clamp(d.x, -half, half), 0);
-            return (d - onAxis).magnitude - r;
+            var (a, b, r) = Round().Value;
+            Vector2 ab = b - a;
+            float t = ab.sqrMagnitude > 0 ? Mathf.Clamp01(((p.x - a.x) * ab.x + (p.y - a.y) * ab.y) / ab.sqrMagnitude) : 0;
+            return (p - (a + ab * t)).magnitude - r;
         }
         internal override (Vector2, Vector2) Bounds() => (Center - size / 2, Center + size / 2);
         internal override (Vector2, Vector2, float)? Round()
@@ -214,12 +213,11 @@ namespace UnityEngine
             for (int i = 0; i < live.Count; i++)
                 for (int j = i + 1; j < live.Count && live[j].box.Item1.x <= live[i].box.Item2.x; j++)
                 {
-                    var (a, ab, ra) = live[i];
-                    var (b, bb, rbb) = live[j];
+                    var (a, _, ra) = live[i];
+                    var (b, _, rbb) = live[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
                     if (ra == null && rbb == null) continue;
                     if (ra != null && ra == rbb) continue;
-                    if (ab.Item2.y < bb.Item1.y || bb.Item2.y < ab.Item1.y) continue;
                     if (!Overlaps(a, b)) continue;
                     now.Add((a, b));
                 }

@@ -107,7 +107,7 @@ namespace Game.Tests
             Assert.Single(G.All<星星果>());
             var energy = EnergyManager.Instance;
             Assert.Equal(1, Field<int>(energy, "energyAccumulated"));
-            Build(energy, 119);
+            Play.Build.Set(energy, "energyAccumulated", 119);
             G.Wait(1.1f);
             Assert.Equal(0, Field<int>(energy, "energyAccumulated"));
             Assert.NotEmpty(G.All<流星>());
@@ -116,8 +116,6 @@ namespace Game.Tests
             G.Wait(3);
             Assert.True(G.All<流星>().Count < left || left == 0);
         }
-
-        static void Build(EnergyManager energy, int value) => Play.Build.Set(energy, "energyAccumulated", value);
 
         [Fact]
         public void BouncingShotsTurnAtTheEdgesAndOnHits()
