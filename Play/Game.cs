@@ -57,9 +57,10 @@ namespace Play
             Input.MoveMouseToWorld(new Vector2(x, y));
             Engine.Step();
         }
+        /// <summary>The pointer hovers for one frame, then presses, as a real pointer is over the spot first.</summary>
         public static void Down(float x, float y, int button = 0)
         {
-            Input.MoveMouseToWorld(new Vector2(x, y));
+            Move(x, y);
             Input.Press(button);
             Engine.Step();
         }

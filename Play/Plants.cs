@@ -25,14 +25,17 @@ namespace Play
         static void Bullets()
         {
             var hit = Effect("peaHit");
-            Shot<PeaBullet>("PeaBullet", "bullet", 20, 15, (go, b) => { Set(b, "bulletSpeed", 400f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
+            foreach (var (name, tag) in new[] { ("PeaBullet", "bullet"), ("dreamPeaBullet", "bullet5") })
+                Shot<PeaBullet>(name, tag, 20, 15, (go, b) => { Set(b, "bulletSpeed", 400f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
             Shot<PeaBullet2>("PeaBullet2", "bullet1", 20, 15, (go, b) => Set(b, "bulletSpeed", 400f));
             Shot<PeaBullet3>("PeaBullet3", "bullet3", 20, 15, (go, b) =>
             {
                 Set(b, "bulletSpeed", 400f); Set(b, "afterHitPrefab", hit); Set(b, "prefabToSpawn", all["sun"]);
             });
             Shot<PeaBullet4>("PeaBullet4", "bullet4", 20, 15, (go, b) => { Set(b, "bulletSpeed", 400f); Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); });
-            Shot<PeaBullet5>("PeaBullet5", "bullet", 40, 20, (go, b) => { Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); }, gravity: 50);
+            // The gravity scale, sqrt(2 x 20000 / 9.81), makes the highest arc last the 2 s that cherrypult's
+            // horizontal speed gives, so the shell comes down where its target stood.
+            Shot<PeaBullet5>("PeaBullet5", "bullet", 40, 20, (go, b) => { Set(b, "afterHitPrefab", hit); Set(b, "overallScale", 1f); }, gravity: 63.85f);
             var star = Effect("starHit");
             Shot<星星果>("星星果", "bullet", 20, 15, (go, b) =>
             {
@@ -79,7 +82,7 @@ namespace Play
             Plant<peashooter>("dreampeashooter", (go, p) =>
             {
                 Obj("BulletFire", go.transform, 40, 25); Obj("BulletFire1", go.transform, 40, 45); Obj("BulletFire2", go.transform, 40, 5);
-                Set(p, "PeaBulletPrefab", all["PeaBullet4"]); Set(p, "CD", 1.4f);
+                Set(p, "PeaBulletPrefab", all["dreamPeaBullet"]); Set(p, "CD", 1.4f);
                 Shooter(go, "IsAttack");
             });
             foreach (var (name, shot) in new[] { ("jianguo", "PeaBullet"), ("dreamjianguo", "PeaBullet2") })

@@ -75,6 +75,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void CherrypultShellsComeDownOnZombiesHeld400And600Away()
+        {
+            foreach (float distance in new[] { 400f, 600f })
+            {
+                Start();
+                Spawn<cherrypult>("cherrypult", -530, -30);
+                Spawn<阳光花盆>("阳光花盆", -660 + distance, -30);
+                var zombie = Spawn<zombiecontroller>("conezombie", -530 + distance, -30);
+                G.Wait(3);
+                Assert.Equal(640 - 40, zombie.totalHP);
+            }
+        }
+
+        [Fact]
         public void FountainFiresARingOfTwentyAtAZombieWithin250()
         {
             Start();

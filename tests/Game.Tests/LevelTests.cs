@@ -169,7 +169,6 @@ namespace Game.Tests
             var shovel = G.Find("shovel").transform;
             G.Click(560, 470);
             Assert.Equal(Vector3.one * 1.5f, shovel.localScale);
-            G.Move(-380, 150);
             G.Click(-380, 150);
             G.Frame();
             Assert.Null(G.Find("植物7"));
@@ -193,19 +192,15 @@ namespace Game.Tests
             var other = Spawn<peashooter>("peashooter", -80, 150);
             G.Wait(10);
             G.Click(700, 470);
-            G.Move(-380, 150);
             G.Click(-380, 150);
-            G.Move(-80, 150);
             G.Click(-80, 150);
             Assert.NotEqual(new Vector3(-80, 150, 0), plant.transform.position);
             Assert.NotEqual(new Vector3(-380, 150, 0), plant.transform.position);
-            G.Move(-230, -30);
             G.Click(-230, -30);
             Assert.Equal(new Vector3(-230, -30, 0), plant.transform.position);
             Assert.True(plant.GetComponent<Collider2D>().enabled);
 
             G.Click(700, 470);
-            G.Move(-230, -30);
             G.Click(-230, -30);
             G.Click(900, 0);
             Assert.Equal(new Vector3(-230, -30, 0), plant.transform.position);

@@ -100,11 +100,12 @@ namespace Game.Tests
             Assert.Null(cone.transform.Find("右手/掉手1").GetComponent<SpriteRenderer>());
             Assert.NotEmpty(G.FindAll("zombieHand(Clone)"));
 
-            // bullet5 freezes it blue.
+            // bullet5, the dream peashooter's pea, freezes it blue.
             var frozen = Spawn<zombiecontroller>("zombie", 0, 300);
-            var shot = Play.Game.Spawn("PeaBullet", -60, 300);
-            shot.tag = "bullet5";
-            G.Wait(0.2f);
+            var dream = Play.Game.Spawn("dreampeashooter", -380, 270);
+            G.Wait(0.5f);
+            Object.Destroy(dream);
+            G.Wait(0.9f);
             Assert.False(frozen.GetComponent<Animator>().enabled);
             Assert.Equal(new Color(0.5f, 0.8f, 1f), frozen.transform.Find("头部").GetComponent<SpriteRenderer>().color);
             G.Wait(2.2f);
