@@ -255,13 +255,14 @@ namespace UnityEngine
         }
 
         // ---------------------------------------------------------------- the frame
-        static IEnumerable<MonoBehaviour> Behaviours() =>
-            objects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy)
-                   .SelectMany(g => g.components.OfType<MonoBehaviour>().ToArray());
+        /// <summary>The behaviours of the active objects, taken before any of them runs.</summary>
+        static MonoBehaviour[] Behaviours() =>
+            objects.Where(g => !g.destroyed && g.activeInHierarchy)
+                   .SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
 
         static void Run(string message)
         {
-            foreach (var b in Behaviours().ToArray())
+            foreach (var b in Behaviours())
                 if (!b.destroyed && b.started && b.enabled && b.gameObject.activeInHierarchy) Send(b, message);
         }
 
@@ -273,7 +274,7 @@ namespace UnityEngine
             now += Time.deltaTime;
             Input.BeginFrame();
 
-            foreach (var b in Behaviours().ToArray())
+            foreach (var b in Behaviours())
                 if (!b.destroyed && b.awoken && !b.started && b.enabled && b.gameObject.activeInHierarchy)
                 {
                     b.started = true;
