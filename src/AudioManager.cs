@@ -102,7 +102,7 @@ public class AudioManager : MonoBehaviour
         {
             // The second argument is a volume scale relative to the source's own volume, so 0.5
             // plays at half of it.
-            audioSource.PlayOneShot(clip, audioSource.volume * volumeScale);
+            audioSource.PlayOneShot(clip, volumeScale);
             // The time is recorded only when the clip actually plays, so skipped requests do not
             // push the window forward.
             lastPlayedTimes[clip] = Time.time;
@@ -163,7 +163,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioSource != null && BombSound != null)
         {
-            audioSource.PlayOneShot(BombSound, audioSource.volume * 0.3f);
+            audioSource.PlayOneShot(BombSound, 0.3f);
         }
     }
     public void PlayBombSound0()
@@ -172,21 +172,21 @@ public class AudioManager : MonoBehaviour
         {
             // Scales above 1 make the clip louder than the source volume; the final output may
             // still clip at full scale.
-            audioSource.PlayOneShot(Bomb0Sound, audioSource.volume * 1.5f);
+            audioSource.PlayOneShot(Bomb0Sound, 1.5f);
         }
     }
     public void PlayBombSound1()
     {
         if (audioSource != null && BombSound != null)
         {
-            audioSource.PlayOneShot(BombSound, audioSource.volume * 0.5f);
+            audioSource.PlayOneShot(BombSound, 0.5f);
         }
     }
     public void PlayEatSound()
     {
         if (audioSource != null && EatSound != null)
         {
-            audioSource.PlayOneShot(EatSound, audioSource.volume * 0.4f);
+            audioSource.PlayOneShot(EatSound, 0.4f);
         }
     }
     public void PlaylawnmowerSound()
@@ -200,7 +200,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioSource != null && bowling != null)
         {
-            audioSource.PlayOneShot(bowling, audioSource.volume * 1.2f);
+            audioSource.PlayOneShot(bowling, 1.2f);
         }
     }
     public void PlayfireSound()
@@ -260,7 +260,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioSource != null && Car != null)
         {
-            audioSource.PlayOneShot(Car, audioSource.volume * 0.4f);
+            audioSource.PlayOneShot(Car, 0.4f);
         }
     }
     /// <summary>
@@ -298,7 +298,7 @@ public class AudioManager : MonoBehaviour
     {
         if (audioSource != null && AAA != null)
         {
-            audioSource.PlayOneShot(AAA,audioSource.volume * 1.4f);
+            audioSource.PlayOneShot(AAA,1.4f);
         }
     }
 }

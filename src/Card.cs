@@ -82,17 +82,16 @@ public class Card : MonoBehaviour
         //卡片遮罩显示
         maskImage.transform.localScale = Vector3.one;
         currCDTime = 0.0f;
-        StartCoroutine(CountCDTime());//开启协程，隔0.005秒增加0.005秒的冷却时间
+        StartCoroutine(CountCDTime());//开启协程，每帧累加经过的时间
     }
     IEnumerator CountCDTime()//计算冷却时长
     {
-        // Each step adds 0.005 s but waits at least one frame, so the countdown is tied to frame
-        // rate. For example, a CDTime of 7.5 takes 1500 steps. The mask's y scale goes from 1 to
-        // 0.
+        // Each step waits one frame and adds that frame's time, so the countdown lasts CDTime at
+        // any frame rate. The mask's y scale goes from 1 to 0.
         while (currCDTime < CDTime)
         {
-            yield return new WaitForSeconds(0.005f);
-            currCDTime += 0.005f;
+            yield return null;
+            currCDTime += Time.deltaTime;
             maskImage.transform.localScale = new Vector3(1, 1 - currCDTime / CDTime, 1);
         }
     }

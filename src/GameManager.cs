@@ -30,8 +30,7 @@ public class GameManager : MonoBehaviour
     public static GameManager Instance;
     private Card currPlacingCard = null;
     /// <summary>
-    /// Static and filled in Awake. Nothing in this class clears it, so entries from earlier loads
-    /// stay in it.
+    /// Static; cleared and filled again in each level's Awake, so it holds only this level's points.
     /// </summary>
     public static List<Vector2> Points = new List<Vector2>();
     // 使用字典跟踪每个点的占用情况
@@ -68,6 +67,7 @@ public class GameManager : MonoBehaviour
         }
 
         string sceneName = SceneManager.GetActiveScene().name;
+        Points.Clear();
         foreach (var handlePoint in mapPoints)
         {
             Vector2 gridPos = new Vector2(handlePoint.transform.position.x, handlePoint.transform.position.y);

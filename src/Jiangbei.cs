@@ -41,6 +41,7 @@ public class Jiangbei : MonoBehaviour
             {
                 // 停止闪烁并开始移动和放大
                 StopBlinking();
+                hasMovedAndScaled = true;  // 变化开始即置位，动画中再点击不会重来
                 StartCoroutine(MoveAndScale());
             }
         }
@@ -164,8 +165,6 @@ public class Jiangbei : MonoBehaviour
 
         transform.position = targetPosition;
         transform.localScale = targetScale;
-
-        hasMovedAndScaled = true;  // 变化完成标志位
 
         // 这里想延迟一下加载场景
         StartCoroutine(DelayedLoadLevel());

@@ -119,8 +119,9 @@ public class bluesun : MonoBehaviour
             if (dis < 25)
 
             {
-                // Only reached once, since Destroy is called in the same step.
+                // Only reached once: isFly is cleared here, as Destroy waits for the end of the frame.
                 GameManager.Instance.SunNumber += sunValue;
+                isFly = false;
                 Destroy(gameObject);
             }
         }

@@ -119,6 +119,7 @@ public class sun : MonoBehaviour
             if (distance < 25)
             {
                 GameManager.Instance.SunNumber += sunValue;
+                isFly = false;
                 Destroy(gameObject);
             }
         }

@@ -73,6 +73,7 @@ public class sun2 : MonoBehaviour
             {
                 // Adds sunValue, 25 by default, to the total through GameManager.
                 GameManager.Instance.SunNumber += sunValue;
+                isFly = false;
                 Destroy(gameObject);
             }
         }

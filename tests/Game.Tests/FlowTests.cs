@@ -43,7 +43,10 @@ namespace Game.Tests
             Assert.NotEqual(Color.white, trophy.GetComponent<SpriteRenderer>().color);
             G.Click(trophy.transform.position.x, trophy.transform.position.y);
             Assert.True(Printed("[sound] win"));
-            G.Wait(1.6f);
+            G.Wait(0.5f);
+            G.Click(trophy.transform.position.x, trophy.transform.position.y);
+            Assert.Single(Engine.Output, l => l.Contains("[sound] win"));
+            G.Wait(1.1f);
             Assert.Equal(Vector3.zero, trophy.transform.position);
             Assert.Equal(Vector3.one * 2, trophy.transform.localScale);
             G.Wait(2.1f);

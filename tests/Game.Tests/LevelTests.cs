@@ -41,6 +41,8 @@ namespace Game.Tests
 
             Start("level1-5");
             Assert.Empty(G.Cards);
+            G.Load("level1-2");
+            Assert.Equal(45, GameManager.Points.Count);
         }
 
         [Fact]
@@ -70,9 +72,11 @@ namespace Game.Tests
             Assert.Equal(sun - 150, G.Sun);
             Assert.False(GameManager.isPlacing);
             Assert.Equal(0, card.currCDTime, 1);
+            G.Wait(1.1f);
+            Assert.True(card.currCDTime >= card.CDTime);
 
             // Another 植物 card on the same cell is refused and costs nothing.
-            G.Wait(5);
+            G.Wait(3.9f);
             G.PressCard(2);
             G.Click(-380, 150);
             Assert.Single(G.FindAll("植物7"));
