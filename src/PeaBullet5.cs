@@ -99,8 +99,8 @@ public class PeaBullet5 : BulletBase
             Destroy(gameObject);
         }
 
-        // Once 70 units below the spawn height a new coroutine is started every physics step until
-        // the object is destroyed, so the bomb sound can repeat several times.
+        // Once 70 units below the spawn height the explosion starts; isHit lets it run only once
+        // in the steps before the object is destroyed.
         if (transform.position.y <= initialYPosition - 70)
         {
             StartCoroutine(DelayedHitZombie());
@@ -114,6 +114,8 @@ public class PeaBullet5 : BulletBase
 
     IEnumerator DelayedHitZombie()
     {
+        if (isHit) yield break;
+        isHit = true;
         AudioManager.Instance.PlayBombSound();
         yield return new WaitForSeconds(0.01f);
 

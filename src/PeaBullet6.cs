@@ -76,6 +76,8 @@ public class PeaBullet6 : BulletBase
 
     IEnumerator DelayedHitZombie()
     {
+        if (isHit) yield break;
+        isHit = true;
         AudioManager.Instance.PlayBombSound1();
         yield return new WaitForSeconds(0.05f);
 

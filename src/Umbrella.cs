@@ -83,8 +83,8 @@ public class Umbrella : plantbase
 	        // 首先等待0.1秒
 	        yield return new WaitForSeconds(0.1f);
 
-	        // 将碰到雨伞的僵尸位置向右丢100个单位
-	        zombieTransform.position += new Vector3(100f, 0f, 0f);
+	        // 将碰到雨伞的僵尸位置向右丢100个单位（僵尸可能已被别的植物消灭）
+	        if (zombieTransform != null) zombieTransform.position += new Vector3(100f, 0f, 0f);
 
 	        // 重置攻击动画状态
 	        StartCoroutine(ResetIsAttack());
@@ -96,16 +96,16 @@ public class Umbrella : plantbase
 			// 首先等待0.1秒
 			yield return new WaitForSeconds(0.1f);
 
-			// 将碰到雨伞的僵尸位置向右丢100个单位
-			zombieTransform.position += new Vector3(100f, 0f, 0f);
+			// 将碰到雨伞的僵尸位置向右丢100个单位（僵尸可能已被别的植物消灭）
+			if (zombieTransform != null) zombieTransform.position += new Vector3(100f, 0f, 0f);
 
 			// 等待0.5秒
 			yield return new WaitForSeconds(0.5f);
 			// 删除该僵尸
-			Destroy(zombieTransform.gameObject);
+			if (zombieTransform != null) Destroy(zombieTransform.gameObject);
 			// Destroy is deferred to the end of the frame, so the zombie's position, already
 			// shifted 100 units right, is still readable here.
-			Instantiate(huijin, zombieTransform.position, Quaternion.identity);
+			if (zombieTransform != null) Instantiate(huijin, zombieTransform.position, Quaternion.identity);
 			// 删除雨伞自身
 			Destroy(gameObject);
 			

@@ -40,12 +40,13 @@ public class 流星 : BulletBase
 
         // Bands are thin, 10 units for indexes 0 and 1, so a fast shot can step over one in a
         // single physics step and fall through without exploding.
-        if (((conditionIndex == 0 && transform.position.y >= 300 && transform.position.y <= 310) ||
+        if (!isHit && ((conditionIndex == 0 && transform.position.y >= 300 && transform.position.y <= 310) ||
             (conditionIndex == 1 && transform.position.y >= 120 && transform.position.y <= 130) ||
             (conditionIndex == 2 && transform.position.y >= -80 && transform.position.y <= -20) ||
             (conditionIndex == 3 && transform.position.y >= -280 && transform.position.y <= -200) ||
             (conditionIndex == 4 && transform.position.y >= -460 && transform.position.y <= -400)))
         {
+            isHit = true;
             rb.bodyType = RigidbodyType2D.Static;
             GameObject breakEffect = Instantiate(afterHitPrefab, transform.position, Quaternion.identity);
             Vector3 bulletPosition = new Vector3(transform.position.x + 15, transform.position.y + yOffset, transform.position.z);

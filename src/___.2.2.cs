@@ -83,8 +83,8 @@ public class 星星王 : plantbase
             // --- 向上移动检查 ---
             Collider2D[] walletsInRange = Physics2D.OverlapCircleAll(transform.position, detectionRadius, walletLayer);
 
-            // There is no break, so with several "tengman" vines in range the unit climbs 15 units
-            // per vine in one frame, and only the last is cached.
+            // The first "tengman" vine in range wins and the loop stops, so one step is taken per
+            // climb.
             foreach (Collider2D wallet in walletsInRange)
             {
                 if (wallet.CompareTag("tengman"))
@@ -93,6 +93,7 @@ public class 星星王 : plantbase
                     transform.position += Vector3.up * 15f;
                     detectedWallet = wallet; // 在向上移动时赋值
                     hasMoved = true;
+                    break;
                 }
             }
         }
@@ -115,8 +116,8 @@ public class 星星王 : plantbase
     {
         AudioManager.Instance.Playthrow1Sound();
         Vector2 dir = new Vector2(1, yAttackOffset);
-        // Casts from the pivot rather than the offset centre used in Update.
-        RaycastHit2D hit = GameManager.Instance.GetRay(transform.position,Vector2.right,AttackArea,zombieLayer);
+        // Casts from the same offset centre as Update.
+        RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x,transform.position.y+yAttackOffset),Vector2.right,AttackArea,zombieLayer);
         if(hit != false && canAttack == true)
         {
             foreach (var point in bulletFirePoints)

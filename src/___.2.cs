@@ -71,6 +71,7 @@ public class 星星果 : BulletBase
 
         void OnTriggerEnter2D(Collider2D collision)
     {
+        if (isHit) return;
         if (collision.CompareTag("zombie") || collision.CompareTag("zombie1") || collision.CompareTag("zombie2") || collision.CompareTag("冰车") || collision.CompareTag("树人"))
         {
             AudioManager2.Instance.Play豌豆Sound();

@@ -83,13 +83,13 @@ public class 保龄球 : plantbase
     }
     /// <summary>
     /// Has no caller here; the Attack name suggests it is fired from an animation event. The ray is
-    /// cast from the pivot, not the offset centre Update uses, so the two can disagree.
+    /// cast from the same offset centre Update uses.
     /// </summary>
     private void Attack()
     {
         AudioManager.Instance.Playthrow1Sound();
         Vector2 dir = new Vector2(1, yAttackOffset);
-        RaycastHit2D hit = GameManager.Instance.GetRay(transform.position,Vector2.right,AttackArea,zombieLayer);
+        RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x,transform.position.y+yAttackOffset),Vector2.right,AttackArea,zombieLayer);
         if(hit && canAttack == true)
         {
             foreach (var point in bulletFirePoints)

@@ -45,9 +45,9 @@ public class 豌豆喷泉 : plantbase
     void Attack()
     {
         AudioManager.Instance.Playthrow1Sound();
-        // Re-checks from the unshifted position, so with a nonzero yAttackOffset the animation can
-        // run while this check fails and no shots fire.
-        RaycastHit2D ray = GameManager.Instance.GetRay(transform.position, Vector2.right, AttackArea, zombieLayer);
+        // Re-checks from the same offset origin as Update, so the shots fire whenever the
+        // animation runs with a target.
+        RaycastHit2D ray = GameManager.Instance.GetRay(new Vector2(transform.position.x, transform.position.y + yAttackOffset), Vector2.right, AttackArea, zombieLayer);
         if (ray && canAttack)
         {
             // 发射20颗子弹，子弹分散在整个360度范围内

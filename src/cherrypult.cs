@@ -39,7 +39,7 @@ public class cherrypult : plantbase
         Vector2 raycastStart = new Vector2(transform.position.x, transform.position.y + yAttackOffset);
 
         // 射线朝向的设置
-        RaycastHit2D hit = GameManager.Instance.GetRay(transform.position, Vector2.right, AttackArea, zombieLayer);
+        RaycastHit2D hit = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, zombieLayer);
 
         // 绘制射线
         Debug.DrawRay(raycastStart, Vector2.right * AttackArea, Color.red);
@@ -76,7 +76,7 @@ public class cherrypult : plantbase
         AudioManager.Instance.Playthrow2Sound();
         // The umbrella layer is checked first so a blocking target takes priority over zombies
         // behind it.
-        RaycastHit2D hit = GameManager.Instance.GetRay(transform.position, Vector2.right, AttackArea, umbrellaLayer);
+        RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x, transform.position.y + yAttackOffset), Vector2.right, AttackArea, umbrellaLayer);
 
         if (hit.collider != null)
         {
@@ -85,7 +85,7 @@ public class cherrypult : plantbase
         else
         {
             // 接着检测僵尸层的物体
-            RaycastHit2D hitFlyingZombie = GameManager.Instance.GetRay(transform.position, Vector2.right, AttackArea, zombieLayer);
+            RaycastHit2D hitFlyingZombie = GameManager.Instance.GetRay(new Vector2(transform.position.x, transform.position.y + yAttackOffset), Vector2.right, AttackArea, zombieLayer);
 
             if (hitFlyingZombie.collider != null)
             {

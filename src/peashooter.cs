@@ -125,9 +125,8 @@ public class peashooter : plantbase
     {
         AudioManager.Instance.Playthrow1Sound();
         Vector2 attackVector = new Vector2(1f, yAttackOffset);
-        // This check casts from the plant's own position, not from the offset point used in
-        // Update.
-        if (GameManager.Instance.GetRay(this.transform.position, Vector2.right, AttackArea, zombieLayer) && canAttack)
+        // This check casts from the same offset point as Update.
+        if (GameManager.Instance.GetRay(new Vector2(this.transform.position.x, this.transform.position.y + yAttackOffset), Vector2.right, AttackArea, zombieLayer) && canAttack)
         {
             foreach (var firePoint in bulletFirePoints)
             {

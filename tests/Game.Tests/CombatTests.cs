@@ -132,6 +132,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ShootersFireAlongTheLaneTheirAttackOffsetPoints()
+        {
+            foreach (var name in new[] { "peashooter", "cherrypult", "豌豆喷泉", "保龄球", "星星王" })
+            {
+                Start();
+                var plant = Play.Game.Spawn(name, -380, -210);
+                Play.Build.Set(plant.GetComponent<plantbase>(), "yAttackOffset", 180f);
+                Spawn<zombiecontroller>("zombie", -200, 0);
+                G.Wait(0.6f);
+                Assert.Contains(G.All<BulletBase>(), b => !(b is PushCart));
+            }
+        }
+
+        [Fact]
         public void BouncingShotsTurnAtTheEdgesAndOnHits()
         {
             Start();

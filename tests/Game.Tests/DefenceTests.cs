@@ -82,6 +82,17 @@ namespace Game.Tests
             G.Frame();
             G.Frame();
             Assert.Equal(0, plant.transform.position.y);
+
+            // Two vines in reach lift the star king one step, and it comes back to its lane.
+            var king = Spawn<星星王>("星星王", 300, 0);
+            var vines = new[] { G.Spawn("tengman", 300, 0), G.Spawn("tengman", 300, 0) };
+            G.Frame();
+            G.Frame();
+            Assert.Equal(15, king.transform.position.y);
+            foreach (var v in vines) Object.Destroy(v);
+            G.Frame();
+            G.Frame();
+            Assert.Equal(0, king.transform.position.y);
         }
 
         [Fact]
