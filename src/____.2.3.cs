@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Slides left each frame, wrecks on touching a plant-type layer, and on any trigger contact either
-/// sets off a nearby 樱桃南瓜 or clears plants within radius 200.
+/// Slides left each frame and wrecks on touching a plant-type layer, then either sets off a nearby
+/// 樱桃南瓜 or clears plants within radius 200.
 /// </summary>
 public class 自爆冰车 : MonoBehaviour
 {
@@ -29,8 +29,7 @@ public class 自爆冰车 : MonoBehaviour
     }
 
     /// <summary>
-    /// The sweep below runs on every trigger contact, not only plant hits, because it sits outside
-    /// the layer check.
+    /// The sweep below runs only on plant hits; any other contact returns after the layer check.
     /// </summary>
     void OnTriggerEnter2D(Collider2D collision)
     {
@@ -50,6 +49,10 @@ public class 自爆冰车 : MonoBehaviour
 
             // 销毁对象
             Destroy(gameObject);
+        }
+        else
+        {
+            return; // 碰到的不是植物，不做处理
         }
 
 

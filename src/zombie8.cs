@@ -51,10 +51,6 @@ public class zombie8 : zombiebase
                 spriteRenderer.color = Color.white; // 关闭紫色光晕
             }
         }
-        if (Input.GetMouseButtonDown(0))
-        {
-            HandleMouseClick();
-        }
     }
 
 
@@ -194,8 +190,13 @@ public class zombie8 : zombiebase
 
     void Update()
     {
+        // The click is read here, as the button-down state lasts one rendered frame.
+        if (Input.GetMouseButtonDown(0))
+        {
+            HandleMouseClick();
+        }
         // 更新子对象 B 的位置，使其相对于父对象 A 的位置保持不变
-        if (prefab != null)
+        if (isGeneratingPrefab && prefab != null)
         {
             // The click prefab follows this enemy at a fixed offset of (-60, 60) while it exists.
             prefab.transform.position = transform.position + new Vector3(-60, 60, 0);

@@ -464,6 +464,7 @@ public class zombiecontroller : zombiebase
         rb.velocity = new Vector2(0, 0);  // 设置速度为0
         if (prefabToSpawn != null)
         {
+            Destroy(spawnedPrefab);  // 重新冰冻时先销毁上一次生成的预制体
             spawnedPrefab = Instantiate(prefabToSpawn, transform.position, Quaternion.identity);
         }
     }
@@ -636,10 +637,11 @@ public class zombiecontroller : zombiebase
     IEnumerator HeadFade(SpriteRenderer sr)
     {
         yield return new WaitForSeconds(1f);
-        // 255 steps with a wait each; waits shorter than a frame still cost a frame, so this takes
-        // about 255 frames, and it never changes the head's colour.
+        // 255 steps with a wait each; waits shorter than a frame still cost a frame, so the head's
+        // alpha counts down over about 255 frames.
         for (byte i = 255; i > 0; i--)
         {
+            sr.color = (Color32)new Color32(255, 255, 255, i);
             yield return new WaitForSeconds(0.0005f);
         }
         Destroy(head.gameObject);

@@ -65,6 +65,7 @@ public class zombieskill4 : MonoBehaviour
         }
 
         yield return new WaitForSeconds(prefabDelay);
+        if (targetPlant == null) yield break; // 植物在等待中已被移除
 
         // The effect is offset 10 right and 30 down from the plant, in world units.
         Vector3 prefabPosition = targetPlant.transform.position + Vector3.right * 10 + Vector3.up * -30;

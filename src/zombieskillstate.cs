@@ -36,6 +36,10 @@ public class zombieskillstate : zombiestates
         {
             stateMachine.SwitchState(ZombieStateType.die);
         }
+        else if (bulletpoint)
+        {
+            delayTimer = 0.75f;
+        }
         else if (!bulletpoint & !plantPoint)
         {
             delayTimer -= Time.deltaTime;

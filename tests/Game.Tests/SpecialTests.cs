@@ -24,6 +24,15 @@ namespace Game.Tests
             G.Wait(0.7f);
             Assert.True(clicked.stepSpeed < 0);
 
+            // A click in a paused frame, with no physics step, still turns it.
+            var paused = Spawn<zombie8>("zombie8", 300, 300);
+            G.Frame();
+            Time.timeScale = 0;
+            G.Click(300, 300);
+            Time.timeScale = 1;
+            G.Wait(0.7f);
+            Assert.True(paused.stepSpeed < 0);
+
             var shot = Spawn<zombie8>("zombie8", 0, -300);
             shot.totalHP = 0;
             G.Frame();
@@ -91,6 +100,14 @@ namespace Game.Tests
             Assert.True(far != null);
             Assert.Empty(G.All<自爆冰车>());
             Assert.True(Printed("[sound] Car"));
+
+            // Passing a zombie leaves the plants around it alone.
+            Start();
+            Spawn<zombiecontroller>("zombie", 100, -30);
+            var beside = Spawn<peashooter>("peashooter", 100, 150);
+            Spawn<自爆冰车>("自爆冰车", 300, -30);
+            G.Wait(3);
+            Assert.True(beside != null);
         }
 
         [Fact]

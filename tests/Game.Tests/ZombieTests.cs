@@ -70,6 +70,19 @@ namespace Game.Tests
             Assert.True(near == null);
             G.Wait(1);
             Assert.IsType<zombiewalkstate>(Field<IState>(zombie.GetComponent<zombieFSM>(), "currState"));
+
+            // It waits 0.75 s from the last shot it saw, not from the first.
+            // Entering skill clears the first shot; the second stays in sight for 0.2 s.
+            for (int i = 0; i < 2; i++)
+            {
+                var shot = new GameObject("shot") { layer = LayerMask.NameToLayer("子弹") };
+                Play.Build.Box(shot, 10, 10, false);
+                shot.transform.position = zombie.transform.position + Vector3.left * 30;
+                G.Wait(i == 0 ? 0.5f : 0.2f);
+                Object.Destroy(shot);
+            }
+            G.Wait(0.4f);
+            Assert.IsType<zombieskillstate>(Field<IState>(zombie.GetComponent<zombieFSM>(), "currState"));
         }
 
         [Fact]
@@ -111,6 +124,14 @@ namespace Game.Tests
             G.Wait(2.2f);
             Assert.True(frozen.GetComponent<Animator>().enabled);
             Assert.Equal(Color.white, frozen.transform.Find("头部").GetComponent<SpriteRenderer>().color);
+
+            // A second freeze inside the first second removes the first one's spawned prefab.
+            Play.Build.Set(frozen, "prefabToSpawn", Resources.Load<GameObject>("grow"));
+            Play.Game.Spawn("dreamPeaBullet", frozen.transform.position.x - 60, 300);
+            G.Wait(0.3f);
+            Play.Game.Spawn("dreamPeaBullet", frozen.transform.position.x - 60, 300);
+            G.Wait(1.3f);
+            Assert.Empty(G.FindAll("grow(Clone)"));
         }
 
         [Fact]
