@@ -47,7 +47,9 @@ namespace Play
                         Game.Frame();
                         break;
                     case "spawn":
-                        if (Game.Spawn(p[1], F(p[2]), F(p[3])) == null) Console.WriteLine("no prefab " + p[1]);
+                        // The name may hold spaces ("trophy level1-2"): it is all but the last two words.
+                        string path = string.Join(" ", p, 1, Math.Max(p.Length - 3, 0));
+                        if (Game.Spawn(path, F(p[p.Length - 2]), F(p[p.Length - 1])) == null) Console.WriteLine("no prefab " + path);
                         break;
                     case "load": Game.Load(p[1]); break;
                     case "list": foreach (var l in Game.List()) Console.WriteLine(l); break;
