@@ -76,7 +76,8 @@ public class cherrypult : plantbase
         AudioManager.Instance.Playthrow2Sound();
         // The umbrella layer is checked first so a blocking target takes priority over zombies
         // behind it.
-        RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x, transform.position.y + yAttackOffset), Vector2.right, AttackArea, umbrellaLayer);
+        Vector2 raycastStart = new Vector2(transform.position.x, transform.position.y + yAttackOffset);
+        RaycastHit2D hit = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, umbrellaLayer);
 
         if (hit.collider != null)
         {
@@ -85,7 +86,7 @@ public class cherrypult : plantbase
         else
         {
             // 接着检测僵尸层的物体
-            RaycastHit2D hitFlyingZombie = GameManager.Instance.GetRay(new Vector2(transform.position.x, transform.position.y + yAttackOffset), Vector2.right, AttackArea, zombieLayer);
+            RaycastHit2D hitFlyingZombie = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, zombieLayer);
 
             if (hitFlyingZombie.collider != null)
             {
