@@ -121,9 +121,9 @@ public class BOSS : MonoBehaviour
 
     void 摧毁()
     {
-        int layer1 = LayerMask.NameToLayer("plant");
-        int layer2 = LayerMask.NameToLayer("wallet");
-        int layer3 = LayerMask.NameToLayer("umbrella");
+        int plantLayer = LayerMask.NameToLayer("plant");
+        int walletLayer = LayerMask.NameToLayer("wallet");
+        int umbrellaLayer = LayerMask.NameToLayer("umbrella");
 
         // Removes every object on the plant, wallet or umbrella layers within a radius of 50;
         // objects on any other layer are left alone.
@@ -131,18 +131,16 @@ public class BOSS : MonoBehaviour
 
         foreach (var hitCollider in hitColliders)
         {
-            int ebumrellaLayer = hitCollider.gameObject.layer;
-            if (ebumrellaLayer == layer1)
+            int hitLayer = hitCollider.gameObject.layer;
+            if (hitLayer == plantLayer)
             {
                 Destroy(hitCollider.gameObject);
             }
-            int ebumrectionLayer = hitCollider.gameObject.layer;
-            if (ebumrectionLayer == layer2)
+            if (hitLayer == walletLayer)
             {
                 Destroy(hitCollider.gameObject);
             }
-            int szmbumrellaLayer = hitCollider.gameObject.layer;
-            if (szmbumrellaLayer == layer3)
+            if (hitLayer == umbrellaLayer)
             {
                 Destroy(hitCollider.gameObject);
             }

@@ -66,7 +66,7 @@ public class FollowNearestZombie2D : MonoBehaviour
             transform.position = targetZombie.position;
             // Position was just set to the target, so this direction is zero and the angle comes
             // out as 0.
-            Vector2 direction = (Vector2)(targetZombie.position - transform.position);
+            Vector2 direction = targetZombie.position - transform.position;
             float angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
             transform.rotation = Quaternion.Euler(0, 0, angle);
         }

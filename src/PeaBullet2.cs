@@ -39,8 +39,6 @@ public class PeaBullet2 : BulletBase
     {
         AudioManager.Instance.PlaybowlingSound();
         isHit = true;
-        // Create a new position with a vertical offset
-        Vector3 positionWithOffset = new Vector3(transform.position.x,transform.position.y + yOffset,transform.position.z);
 
         // Direction of travel in degrees, measured from +x.
         float angle = Mathf.Atan2(rb.velocity.y, rb.velocity.x) * Mathf.Rad2Deg;

@@ -58,7 +58,6 @@ public class PeaBullet3 : BulletBase
     {
         AudioManager.Instance.PlaybowlingSound();
         isHit = true;
-        Vector3 positionWithOffset = new Vector3(transform.position.x,transform.position.y + yOffset,transform.position.z);
         // Instantiate afterHitPrefab at the same position as the hit object
         Vector3 spawnPosition = transform.position;
         GameObject afterHitInstance = Instantiate(afterHitPrefab, spawnPosition, Quaternion.identity);

@@ -47,7 +47,7 @@ public class PeaBullet4 : BulletBase
         Destroy(gameObject);
     }
     
-    private new void OnTriggerEnter2D(Collider2D collision)
+    private void OnTriggerEnter2D(Collider2D collision)
     {
         if (collision.CompareTag("zombie"))
         {

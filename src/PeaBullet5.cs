@@ -34,7 +34,6 @@ public class PeaBullet5 : BulletBase
     public void Fire(Vector3 targetPosition, Vector2 initialVelocity)
     {
         
-        Rigidbody2D rb = GetComponent<Rigidbody2D>();
         if (rb != null)
         {
             rb.velocity = initialVelocity;
@@ -119,7 +118,6 @@ public class PeaBullet5 : BulletBase
         AudioManager.Instance.PlayBombSound();
         yield return new WaitForSeconds(0.01f);
 
-        Rigidbody2D rb = GetComponent<Rigidbody2D>();
         if (rb != null)
         {
             rb.bodyType = RigidbodyType2D.Static;

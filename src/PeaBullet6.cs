@@ -81,7 +81,6 @@ public class PeaBullet6 : BulletBase
         AudioManager.Instance.PlayBombSound1();
         yield return new WaitForSeconds(0.05f);
 
-        Rigidbody2D rb = GetComponent<Rigidbody2D>();
         if (rb != null)
         {
             rb.bodyType = RigidbodyType2D.Static;

@@ -32,7 +32,5 @@ public class PeaBullet7 : BulletBase
     {
         AudioManager.Instance.PlaybowlingSound();
         isHit = true;
-        // Create a new position with a vertical offset
-        Vector3 positionWithOffset = new Vector3(transform.position.x,transform.position.y + yOffset,transform.position.z);
     }
 }

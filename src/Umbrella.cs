@@ -40,7 +40,7 @@ public class Umbrella : plantbase
 			Destroy(other.gameObject);
 
 			// ✅ 立刻生成 PeaBulletPrefab 替代子弹（位置和旋转与原子弹一致）
-			GameObject newBullet = Instantiate(peabulletPrefab, zombieTransform.position, zombieTransform.rotation);
+			Instantiate(peabulletPrefab, zombieTransform.position, zombieTransform.rotation);
 
 			// 重置攻击动画状态
 			StartCoroutine(ResetIsAttack());

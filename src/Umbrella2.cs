@@ -30,7 +30,6 @@ public class Umbrella2 : plantbase
     {
         // The box centre is raised by yAttackOffset, so the lane check runs along that height
         // rather than the pivot.
-        Vector2 dir = new Vector2(1, yAttackOffset);
         Vector2 boxcenter = new Vector2(transform.position.x,transform.position.y+yAttackOffset);
         RaycastHit2D hit = GameManager.Instance.GetRay(boxcenter,Vector2.right,AttackArea,zombieLayer);
         Debug.DrawRay(boxcenter,Vector2.right * AttackArea,Color.red);

@@ -147,7 +147,7 @@ public class Van : MonoBehaviour
         foreach (RaycastHit2D hit in hits)
         {
             // Only layers in plantLayer can be picked up.
-            int layerMask = (int)plantLayer;  // 这里的plantLayer只有plant
+            int layerMask = plantLayer;  // 这里的plantLayer只有plant
             if ((1 << hit.collider.gameObject.layer & layerMask) != 0)
             {
                 float distance = Vector3.Distance(hit.collider.transform.position, rayOrigin);
@@ -239,7 +239,6 @@ public class Van : MonoBehaviour
 
     private bool IsPointOccupied(Vector2 point, GameObject excludePlant = null)
     {
-        LayerMask plantLayer = this.plantLayer;  // 确保只检测特定图层的物体
         // Any collider in plantLayer within radius 1 of the point, other than excludePlant, marks
         // the point as occupied.
         Collider2D[] colliders = Physics2D.OverlapCircleAll(point, 1f, plantLayer); // 半径1米内的碰撞体

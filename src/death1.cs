@@ -22,7 +22,7 @@ public class death1 : MonoBehaviour
     void Start()
     {
         
-        Vector3 position = transform.position + new Vector3(0, 0, 0);
+        Vector3 position = transform.position;
         AudioManager.Instance.PlaycarSound();
         GameObject instancePrefab = Instantiate(prefab, position, Quaternion.identity);
         // Default layer and order come from the prefab asset's root renderer, not the new

@@ -37,9 +37,9 @@ public class jianguo : plantbase
         if (hit&&canAttack)
         {
             // Each of BulletFire1 to BulletFire3 must exist or Find returns null and this throws.
-            GameObject go = Instantiate(PeaBulletPrefab, transform.Find("BulletFire1").transform.position, Quaternion.identity);
-            GameObject go2 = Instantiate(PeaBulletPrefab, transform.Find("BulletFire2").transform.position, Quaternion.identity);
-            GameObject go3 = Instantiate(PeaBulletPrefab, transform.Find("BulletFire3").transform.position, Quaternion.identity);
+            Instantiate(PeaBulletPrefab, transform.Find("BulletFire1").transform.position, Quaternion.identity);
+            Instantiate(PeaBulletPrefab, transform.Find("BulletFire2").transform.position, Quaternion.identity);
+            Instantiate(PeaBulletPrefab, transform.Find("BulletFire3").transform.position, Quaternion.identity);
             EnterAttackCD();
         }
     }

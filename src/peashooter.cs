@@ -64,10 +64,8 @@ public class peashooter : plantbase
 
     void Update()
     {
-        Vector2 attackVector = new Vector2(1f, yAttackOffset);
         Vector2 newVector = new Vector2(this.transform.position.x, this.transform.position.y + yAttackOffset);
-        // The ray starts yAttackOffset above the plant but always points straight right;
-        // attackVector is not used.
+        // The ray starts yAttackOffset above the plant but always points straight right.
         RaycastHit2D hit = GameManager.Instance.GetRay(newVector, Vector2.right, AttackArea, zombieLayer);
         Debug.DrawRay(newVector, Vector2.right * AttackArea, Color.red);
         // The attack animation only plays while a zombie is in the ray and the cooldown from
@@ -124,7 +122,6 @@ public class peashooter : plantbase
     void Attack()
     {
         AudioManager.Instance.Playthrow1Sound();
-        Vector2 attackVector = new Vector2(1f, yAttackOffset);
         // This check casts from the same offset point as Update.
         if (GameManager.Instance.GetRay(new Vector2(this.transform.position.x, this.transform.position.y + yAttackOffset), Vector2.right, AttackArea, zombieLayer) && canAttack)
         {

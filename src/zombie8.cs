@@ -131,7 +131,7 @@ public class zombie8 : zombiebase
                 {
                     hasReversed = true;
                     // 根据哥布林的移动方向生成掉落物
-                    Quaternion rotation = GetComponent<zombie8>().stepSpeed >= 0 ? Quaternion.identity : Quaternion.Euler(0, 180, 0);
+                    Quaternion rotation = stepSpeed >= 0 ? Quaternion.identity : Quaternion.Euler(0, 180, 0);
                     GameObject effect = Instantiate(afterHitPrefab, transform.position, rotation);
                     // The effect is not a child, so it gets its own 3 second lifetime and outlives
                     // this object.
@@ -275,7 +275,6 @@ public class zombie8 : zombiebase
 
 
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-        var zombieCollider = GetComponent<CapsuleCollider2D>();
         // 2. 水平翻转纹理
         if (spriteRenderer != null)
         {

@@ -402,9 +402,8 @@ public class zombiecontroller : zombiebase
 
     void HandleZombieDeath()
     {
-        // Reads this same component; the afterHitPrefab is mirrored when walking right, meaning
-        // stepSpeed is negative.
-        Quaternion rotation = GetComponent<zombiecontroller>().stepSpeed >= 0
+        // The afterHitPrefab is mirrored when walking right, meaning stepSpeed is negative.
+        Quaternion rotation = stepSpeed >= 0
             ? Quaternion.identity
             : Quaternion.Euler(0, 180, 0);
 
@@ -641,7 +640,7 @@ public class zombiecontroller : zombiebase
         // alpha counts down over about 255 frames.
         for (byte i = 255; i > 0; i--)
         {
-            sr.color = (Color32)new Color32(255, 255, 255, i);
+            sr.color = new Color32(255, 255, 255, i);
             yield return new WaitForSeconds(0.0005f);
         }
         Destroy(head.gameObject);
@@ -658,7 +657,7 @@ public class zombiecontroller : zombiebase
         {
             // Alpha counts down 255 to 1 on the root renderer only; children keep their colour
             // until the object is destroyed.
-            sr.color = (Color32)new Color32(255, 255, 255, i);
+            sr.color = new Color32(255, 255, 255, i);
             yield return new WaitForSeconds(0.0005f);
         }
         Destroy(gameObject);
@@ -668,8 +667,8 @@ public class zombiecontroller : zombiebase
     {
         // 使用 OverlapBoxAll 检测 zombie 一定范围内的植物
         Collider2D[] hitColliders = Physics2D.OverlapBoxAll(
-            (Vector2)(transform.position - new Vector3(setoffX, setoffY, 0)),
-            (Vector2)new Vector3(sizeX, sizeY, 0),
+            transform.position - new Vector3(setoffX, setoffY, 0),
+            new Vector3(sizeX, sizeY, 0),
             0,
             plantLayer
         );
@@ -720,7 +719,7 @@ public class zombiecontroller : zombiebase
         // 如果HP小于等于0，摧毁对象并生成后续预制体
         if (totalHP <= 0)
         {
-            Quaternion rotation = GetComponent<zombiecontroller>().stepSpeed >= 0
+            Quaternion rotation = stepSpeed >= 0
                 ? Quaternion.identity
                 : Quaternion.Euler(0, 180, 0);
             GameObject obj = Instantiate(afterHitPrefab, transform.position, rotation);

@@ -44,7 +44,6 @@ public class 保龄球 : plantbase
     
     private void Update()
     {
-        Vector2 dir = new Vector2(1, yAttackOffset);
         Vector2 boxcenter = new Vector2(transform.position.x,transform.position.y+yAttackOffset);
         RaycastHit2D hit = GameManager.Instance.GetRay(boxcenter,Vector2.right,AttackArea,zombieLayer);
         Debug.DrawRay(boxcenter,Vector2.right * AttackArea,Color.red);
@@ -88,7 +87,6 @@ public class 保龄球 : plantbase
     private void Attack()
     {
         AudioManager.Instance.Playthrow1Sound();
-        Vector2 dir = new Vector2(1, yAttackOffset);
         RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x,transform.position.y+yAttackOffset),Vector2.right,AttackArea,zombieLayer);
         if(hit && canAttack == true)
         {

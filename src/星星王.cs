@@ -41,7 +41,6 @@ public class 星星王 : plantbase
     
     private void Update()
     {
-        Vector2 dir = new Vector2(1, yAttackOffset);
         Vector2 boxcenter = new Vector2(transform.position.x,transform.position.y+yAttackOffset);
         RaycastHit2D hit = GameManager.Instance.GetRay(boxcenter,Vector2.right,AttackArea,zombieLayer);
         Debug.DrawRay(boxcenter,Vector2.right * AttackArea,Color.red);
@@ -115,7 +114,6 @@ public class 星星王 : plantbase
     private void Attack()
     {
         AudioManager.Instance.Playthrow1Sound();
-        Vector2 dir = new Vector2(1, yAttackOffset);
         // Casts from the same offset centre as Update.
         RaycastHit2D hit = GameManager.Instance.GetRay(new Vector2(transform.position.x,transform.position.y+yAttackOffset),Vector2.right,AttackArea,zombieLayer);
         if(hit != false && canAttack == true)

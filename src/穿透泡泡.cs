@@ -31,10 +31,9 @@ public class 穿透泡泡 : BulletBase
     public override void HitZombie()
     {
         isHit = true;  
-        Vector3 yOffset = new Vector3(transform.position.x + 15, transform.position.y + this.yOffset, transform.position.z);
     }
 
-    private new void OnTriggerEnter2D(Collider2D collision)
+    private void OnTriggerEnter2D(Collider2D collision)
     {
         // A collider has one tag, so at most one branch plays the sound.
         if (collision.CompareTag("zombie"))
