@@ -95,8 +95,8 @@ public class BOSS : MonoBehaviour
 
         while (elapsedTime < jumpTime)
         {
-            float height1 = CalculateJumpHeight(elapsedTime, jumpTime, height);
-            transform.position = Vector3.Lerp(start, end, elapsedTime / jumpTime) + new Vector3(0, height1, 0);
+            float arcHeight = CalculateJumpHeight(elapsedTime, jumpTime, height);
+            transform.position = Vector3.Lerp(start, end, elapsedTime / jumpTime) + new Vector3(0, arcHeight, 0);
 
             elapsedTime += Time.deltaTime;
             yield return null;
@@ -152,9 +152,9 @@ public class BOSS : MonoBehaviour
     void 复位()
     {
         SetSortingLayer(jumpSortingLayer);
-        float randomXPosition = 600;
-        float randomYPosition = 0;
-        targetPosition = new Vector3(randomXPosition, randomYPosition, transform.position.z);
+        float resetXPosition = 600;
+        float resetYPosition = 0;
+        targetPosition = new Vector3(resetXPosition, resetYPosition, transform.position.z);
 
         if (targetPosition != Vector3.zero)
         {

@@ -98,7 +98,7 @@ public class Card : MonoBehaviour
 
 
     private bool isColorChanged;//判断颜色是否为灰白色
-    private bool isColorChanged1;//判断颜色是否为透明色
+    private bool hasPlacingTint;//判断颜色是否为透明色
 
     void Start()
     {
@@ -129,12 +129,12 @@ public class Card : MonoBehaviour
         // 玩家按一下鼠标取消选中的植物，把状态恢复成初始的
         if (Input.GetMouseButtonDown(0) || Input.GetMouseButtonDown(1))
         {
-            // isColorChanged1 is set only by BeginPlacing. Any mouse click restores the gray
+            // hasPlacingTint is set only by BeginPlacing. Any mouse click restores the gray
             // placing tint to the original colors.
-            if (isColorChanged1)
+            if (hasPlacingTint)
             {
                 ResetColors();
-                isColorChanged1 = false;
+                hasPlacingTint = false;
             }
         }
         CheckColorChange();
@@ -186,7 +186,7 @@ public class Card : MonoBehaviour
             // 将卡片和植物贴图颜色改为灰色
             Color changeColor = new Color(60 / 255f, 60 / 255f, 60 / 255f, 1f);
             ChangeImageColors(changeColor);
-            isColorChanged1 = true;
+            hasPlacingTint = true;
         }
     }
 

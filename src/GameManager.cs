@@ -154,10 +154,10 @@ public class GameManager : MonoBehaviour
         }
 
         // 实例化卡牌并设置属性
-        Card plant = Instantiate(cardPrefab, parentLayout).GetComponent<Card>();
-        plant.PlantName = name;
-        plant.PlantCost = cost;
-        plant.CDTime = CD;
+        Card card = Instantiate(cardPrefab, parentLayout).GetComponent<Card>();
+        card.PlantName = name;
+        card.PlantCost = cost;
+        card.CDTime = CD;
     }
 
 
@@ -167,14 +167,14 @@ public class GameManager : MonoBehaviour
 
         if (tranBoxPrefab != null)
         {
-            Vector2 closesPoint = GetNearestPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            Vector2 closestPoint = GetNearestPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
             // Two boxes are made from the same prefab. tranBox is the hidden preview that Update
             // moves and shows, while mouseBox stays where it was created.
-            this.tranBox = Instantiate(tranBoxPrefab, closesPoint, Quaternion.identity);
+            this.tranBox = Instantiate(tranBoxPrefab, closestPoint, Quaternion.identity);
             this.tranBox.GetComponent<tranBox>().PlantName = card.PlantName;
             this.tranBox.SetActive(false);  // 初始状态下不显示 tranBox
             currPlacingCard = card;  // 保存当前放置的卡牌
-            mouseBox = Instantiate(tranBoxPrefab, closesPoint, Quaternion.identity);
+            mouseBox = Instantiate(tranBoxPrefab, closestPoint, Quaternion.identity);
         }
         else
         {
@@ -241,12 +241,12 @@ public class GameManager : MonoBehaviour
     {
         if (isPlacing && this.tranBox != null)
         {
-            Vector2 closesPoint = GetNearestPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
-            this.tranBox.transform.position = closesPoint;
+            Vector2 closestPoint = GetNearestPoint(Camera.main.ScreenToWorldPoint(Input.mousePosition));
+            this.tranBox.transform.position = closestPoint;
             string cardName = currPlacingCard.PlantName;
             // The preview is hidden over blocked points, and a hidden box means a click places
             // nothing.
-            if (IsPointOccupied(closesPoint, cardName))
+            if (IsPointOccupied(closestPoint, cardName))
             {
                 this.tranBox.SetActive(false);
             }

@@ -90,11 +90,11 @@ public class Jump2 : MonoBehaviour
 
     bool CheckForBowling()
     {
-        Collider2D[] wallets = Physics2D.OverlapCircleAll(transform.position, 200f, bowlingLayer);
+        Collider2D[] bowlingColliders = Physics2D.OverlapCircleAll(transform.position, 200f, bowlingLayer);
 
-        foreach (var wallet in wallets)
+        foreach (var bowling in bowlingColliders)
         {
-            if (wallet != null)
+            if (bowling != null)
             {
                 return true;
             }

@@ -37,8 +37,8 @@ public class PeaBullet4 : BulletBase
         GameObject afterHit = Instantiate(afterHitPrefab, transform.position, Quaternion.identity);
         // The effect sits 15 to the right and yOffset up: a hit at (400, 200) with yOffset 10
         // gives (415, 210).
-        Vector3 yOffset = new Vector3(transform.position.x + 15, transform.position.y + this.yOffset, transform.position.z); // 这里将 yOffset 添加到 y 坐标
-        afterHit.transform.position = yOffset;
+        Vector3 positionWithOffset = new Vector3(transform.position.x + 15, transform.position.y + this.yOffset, transform.position.z); // 这里将 yOffset 添加到 y 坐标
+        afterHit.transform.position = positionWithOffset;
         // 设置 afterHit 预制体的缩放大小
         afterHit.transform.localScale = Vector3.one * overallScale;
 

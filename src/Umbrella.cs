@@ -34,13 +34,13 @@ public class Umbrella : plantbase
 
 			// Destroy is deferred, so this transform still gives the bullet's position and
 			// rotation for the replacement spawned below.
-			Transform zombieTransform = other.transform;
+			Transform bulletTransform = other.transform;
 
 			// ✅ 先销毁子弹
 			Destroy(other.gameObject);
 
 			// ✅ 立刻生成 PeaBulletPrefab 替代子弹（位置和旋转与原子弹一致）
-			Instantiate(peabulletPrefab, zombieTransform.position, zombieTransform.rotation);
+			Instantiate(peabulletPrefab, bulletTransform.position, bulletTransform.rotation);
 
 			// 重置攻击动画状态
 			StartCoroutine(ResetIsAttack());

@@ -86,11 +86,11 @@ public class cherrypult : plantbase
         else
         {
             // 接着检测僵尸层的物体
-            RaycastHit2D hitFlyingZombie = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, zombieLayer);
+            RaycastHit2D hitZombie = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, zombieLayer);
 
-            if (hitFlyingZombie.collider != null)
+            if (hitZombie.collider != null)
             {
-                currentTarget = hitFlyingZombie.collider.transform;
+                currentTarget = hitZombie.collider.transform;
             }
             else
             {

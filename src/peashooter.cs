@@ -64,10 +64,10 @@ public class peashooter : plantbase
 
     void Update()
     {
-        Vector2 newVector = new Vector2(this.transform.position.x, this.transform.position.y + yAttackOffset);
+        Vector2 raycastStart = new Vector2(this.transform.position.x, this.transform.position.y + yAttackOffset);
         // The ray starts yAttackOffset above the plant but always points straight right.
-        RaycastHit2D hit = GameManager.Instance.GetRay(newVector, Vector2.right, AttackArea, zombieLayer);
-        Debug.DrawRay(newVector, Vector2.right * AttackArea, Color.red);
+        RaycastHit2D hit = GameManager.Instance.GetRay(raycastStart, Vector2.right, AttackArea, zombieLayer);
+        Debug.DrawRay(raycastStart, Vector2.right * AttackArea, Color.red);
         // The attack animation only plays while a zombie is in the ray and the cooldown from
         // EnterAttackCD has ended.
         anim.SetBool("IsAttack", hit && canAttack);

@@ -42,26 +42,26 @@ public class tranBox : MonoBehaviour
                 Debug.LogError("Failed to instantiate mouseBox!");
                 return;
             }
-            GameObject plantModel_1 = Instantiate(prefab, mouseBox.transform.position, Quaternion.identity);
-            plantModel_1.transform.parent = mouseBox.transform;
+            GameObject mousePlantModel = Instantiate(prefab, mouseBox.transform.position, Quaternion.identity);
+            mousePlantModel.transform.parent = mouseBox.transform;
 
             // This second copy is parented to the box and snaps with it to show where the plant
             // will land.
-            GameObject plantModel_zombie = Instantiate(prefab, transform.position, Quaternion.identity);
-            plantModel_zombie.transform.parent = transform;
+            GameObject gridPlantModel = Instantiate(prefab, transform.position, Quaternion.identity);
+            gridPlantModel.transform.parent = transform;
 
             // The copy under mouseBox is scaled up 28 times; the grid copy keeps unit scale.
-            plantModel_1.transform.localScale = new Vector3(28, 28, 28);
-            plantModel_zombie.transform.localScale = new Vector3(1f, 1f, 1f);
+            mousePlantModel.transform.localScale = new Vector3(28, 28, 28);
+            gridPlantModel.transform.localScale = new Vector3(1f, 1f, 1f);
 
-            SpriteRenderer parentRenderer = plantModel_1.GetComponent<SpriteRenderer>();
+            SpriteRenderer parentRenderer = mousePlantModel.GetComponent<SpriteRenderer>();
             if (parentRenderer != null)
             {
                 // Alpha 110 of 255 makes both copies translucent.
                 parentRenderer.color = new Color32(255, 255, 255, 110);
             }
 
-            SetSpriteColorForChildren(plantModel_zombie, new Color32(255, 255, 255, 110));
+            SetSpriteColorForChildren(gridPlantModel, new Color32(255, 255, 255, 110));
 
             SpriteRenderer childRenderer = mouseBox.GetComponent<SpriteRenderer>();
             if (childRenderer != null && parentRenderer != null)
@@ -72,7 +72,7 @@ public class tranBox : MonoBehaviour
             mouseBox.transform.localScale = new Vector3(1f, 1f, 1f);
             
             // Only the mouse copy moves to the "zombie" sorting layer.
-            SetSortingLayerForChildren(plantModel_1, "zombie");
+            SetSortingLayerForChildren(mousePlantModel, "zombie");
         }
         else
         {

@@ -28,7 +28,7 @@ public class zombiecontroller : zombiebase
     private GameObject maozi;
 
     private bool hasGeneratedHand = false;
-    private bool hasGeneratedHand1 = false;
+    private bool hasGeneratedMaozi = false;
 
     public Vector3 zombiePos => transform.position;
     public float zombieAttackArea => AttackArea;
@@ -188,11 +188,10 @@ public class zombiecontroller : zombiebase
             }
 
             // At 200 HP the cone is thrown as a separate object and its renderer removed;
-            // hasGeneratedHand1 guards the cone, not a hand.
-            if (totalHP <= 200 && !hasGeneratedHand1)
+            if (totalHP <= 200 && !hasGeneratedMaozi)
             {
                 GenerateMaozi();
-                hasGeneratedHand1 = true;
+                hasGeneratedMaozi = true;
 
                 SpriteRenderer headRenderer = transform.Find("头部/Zombie_cone1_0")?.GetComponent<SpriteRenderer>();
                 if (headRenderer != null)
@@ -251,10 +250,10 @@ public class zombiecontroller : zombiebase
                 StartCoroutine(ChangeColorToWhiteThenBack());
             }
 
-            if (totalHP <= 200 && !hasGeneratedHand1)
+            if (totalHP <= 200 && !hasGeneratedMaozi)
             {
                 GenerateMaozi();
-                hasGeneratedHand1 = true;
+                hasGeneratedMaozi = true;
 
                 SpriteRenderer headRenderer = transform.Find("头部/Zombie_cone1_0")?.GetComponent<SpriteRenderer>();
                 if (headRenderer != null)
@@ -294,7 +293,7 @@ public class zombiecontroller : zombiebase
             bulletBase.HitZombie();
             totalHP = 200;
             GenerateMaozi();
-            hasGeneratedHand1 = true;
+            hasGeneratedMaozi = true;
 
             SpriteRenderer headRenderer = transform.Find("头部/Zombie_cone1_0")?.GetComponent<SpriteRenderer>();
             if (headRenderer != null)
@@ -335,10 +334,10 @@ public class zombiecontroller : zombiebase
                 StartCoroutine(ChangeColorToLightBlueThenBack());
             }
 
-            if (totalHP <= 200 && !hasGeneratedHand1)
+            if (totalHP <= 200 && !hasGeneratedMaozi)
             {
                 GenerateMaozi();
-                hasGeneratedHand1 = true;
+                hasGeneratedMaozi = true;
 
                 SpriteRenderer headRenderer = transform.Find("头部/Zombie_cone1_0")?.GetComponent<SpriteRenderer>();
                 if (headRenderer != null)
@@ -386,8 +385,8 @@ public class zombiecontroller : zombiebase
     void GenerateMaozi()
     {
         Vector3 spawnPosition = transform.position + transform.forward * 800f + transform.up * 75f;
-        GameObject spawnedHand = Instantiate(maozi, spawnPosition, transform.rotation);
-        StartCoroutine(DestroyHandAfterDelay(spawnedHand));
+        GameObject spawnedMaozi = Instantiate(maozi, spawnPosition, transform.rotation);
+        StartCoroutine(DestroyHandAfterDelay(spawnedMaozi));
     }
 
     Transform FindTransform(Transform parent, string path1, string path2)

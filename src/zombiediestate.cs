@@ -3,7 +3,7 @@ using UnityEngine;
 public class zombiediestate : zombiestates
 {
     int animationHash;
-    private bool flag;
+    private bool hasStartedBodyFade;
 
     public zombiediestate(Animator animator, zombieFSM stateMachine, zombiecontroller zombie, string animationName) : base(animator, stateMachine, zombie)
     {
@@ -24,11 +24,11 @@ public class zombiediestate : zombiestates
     public override void LogicUpdate()
     {
         base.LogicUpdate();
-        // flag makes the body fade start once, about a second into the state.
-        if (timer > 1f && !flag)
+        // hasStartedBodyFade makes the body fade start once, about a second into the state.
+        if (timer > 1f && !hasStartedBodyFade)
         {
             zombie.DestroyBody();
-            flag = true;
+            hasStartedBodyFade = true;
         }
 
 

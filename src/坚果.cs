@@ -82,17 +82,17 @@ public class 坚果 : plantbase
     public override void BeAttack(float damage)
     {
         // The radius is fixed here and independent of detectionRadius.
-        float cheeseCastRadius = 80f;
-        LayerMask cheeseLayerMask = LayerMask.GetMask("zombie");
+        float burnRadius = 80f;
+        LayerMask zombieLayerMask = LayerMask.GetMask("zombie");
         // The "zombie" layer must exist; GetMask returns 0 for an unknown name and nothing is
         // found.
-        Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, cheeseCastRadius, cheeseLayerMask);
+        Collider2D[] hitColliders = Physics2D.OverlapCircleAll(transform.position, burnRadius, zombieLayerMask);
         foreach (var collider in hitColliders)
         {
-                zombiecontroller plant = collider.GetComponent<zombiecontroller>();
-                if (plant != null)
+                zombiecontroller zombie = collider.GetComponent<zombiecontroller>();
+                if (zombie != null)
                 {
-                    plant.fire1();
+                    zombie.fire1();
                 }
         }
         totalHP -= damage;

@@ -121,18 +121,18 @@ public class 樱桃南瓜 : plantbase
     {
         // Transform.Find returns null if the child path is missing, and GetComponent on it then
         // throws before the null check below is reached.
-        SpriteRenderer graveImageRenderer = transform.Find("南瓜/2").GetComponent<SpriteRenderer>();
-        if (graveImageRenderer != null)
+        SpriteRenderer pumpkinRenderer = transform.Find("南瓜/2").GetComponent<SpriteRenderer>();
+        if (pumpkinRenderer != null)
         {
-            graveImageRenderer.sprite = newImageSprite1;
+            pumpkinRenderer.sprite = newImageSprite1;
         }
     }
     private void ChangeImageOnPrefab2()
     {
-        SpriteRenderer graveImageRenderer = transform.Find("南瓜/2").GetComponent<SpriteRenderer>();
-        if (graveImageRenderer != null)
+        SpriteRenderer pumpkinRenderer = transform.Find("南瓜/2").GetComponent<SpriteRenderer>();
+        if (pumpkinRenderer != null)
         {
-            graveImageRenderer.sprite = newImageSprite2;
+            pumpkinRenderer.sprite = newImageSprite2;
         }
     }
 

@@ -6,7 +6,7 @@ public class 游戏失败 : MonoBehaviour
 {
     public Texture2D image;
     private float alpha = 0f;
-    private bool hasMovedAndScaled = false;
+    private bool hasStartedLoading = false;
     private Coroutine blinkCoroutine = null;
     public string levelToLoad;
     public GameObject whitePrefab;
@@ -18,12 +18,12 @@ public class 游戏失败 : MonoBehaviour
 
         foreach (var hit in hits)
         {
-            // x <= -660 counts as reaching the house. hasMovedAndScaled makes sure the sequence
+            // x <= -660 counts as reaching the house. hasStartedLoading makes sure the sequence
             // starts only once.
-            if (hit.transform.position.x <= -660 && !hasMovedAndScaled)
+            if (hit.transform.position.x <= -660 && !hasStartedLoading)
             {
                 StartCoroutine(DelayedLoadLevel());
-                hasMovedAndScaled = true;
+                hasStartedLoading = true;
                 break;
             }
         }

@@ -65,10 +65,10 @@ public class 自爆冰车 : MonoBehaviour
             // 如果检测到樱桃南瓜，立即调用它的 BOMB 方法，并停止进一步操作
             if (plant.CompareTag("樱桃南瓜"))
             {
-                樱桃南瓜 nut = plant.gameObject.GetComponent<樱桃南瓜>();
-                if (nut != null)
+                樱桃南瓜 cherryPumpkin = plant.gameObject.GetComponent<樱桃南瓜>();
+                if (cherryPumpkin != null)
                 {
-                    nut.BOMB();
+                    cherryPumpkin.BOMB();
                 }
                 // Returns even when the tagged object lacks the 樱桃南瓜 component, which still skips
                 // the plant sweep.
