@@ -19,7 +19,7 @@ public class PeaBullet5 : BulletBase
     private Rigidbody2D rb;
     private Collider2D bulletCollider; 
     private float collisionDisableTime = 0.2f; 
-    private float collisionDisableTimer; // 新增：碰撞禁用计时器
+    private float collisionDisableTimer; // 碰撞禁用计时器
 
     void Awake()
     {
@@ -38,7 +38,7 @@ public class PeaBullet5 : BulletBase
         {
             rb.velocity = initialVelocity;
 
-            // 新增：设置碰撞禁用计时器
+            // 设置碰撞禁用计时器
             {
                 // A fresh Fire restarts the 0.2 s window in which the collider is held off.
                 collisionDisableTimer = collisionDisableTime;
@@ -67,7 +67,7 @@ public class PeaBullet5 : BulletBase
 
     private void Update()
     {
-        // 新增：更新碰撞禁用计时器
+        // 更新碰撞禁用计时器
         if (collisionDisableTimer > 0)
         {
             collisionDisableTimer -= Time.deltaTime;

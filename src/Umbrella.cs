@@ -36,10 +36,10 @@ public class Umbrella : plantbase
 			// rotation for the replacement spawned below.
 			Transform bulletTransform = other.transform;
 
-			// ✅ 先销毁子弹
+			// 先销毁子弹
 			Destroy(other.gameObject);
 
-			// ✅ 立刻生成 PeaBulletPrefab 替代子弹（位置和旋转与原子弹一致）
+			// 立刻生成 PeaBulletPrefab 替代子弹（位置和旋转与原子弹一致）
 			Instantiate(peabulletPrefab, bulletTransform.position, bulletTransform.rotation);
 
 			// 重置攻击动画状态

@@ -19,7 +19,7 @@ public class Umbrella2 : plantbase
     private bool hasMoved = false; // 是否上移
     private Vector3 originalPosition; // 初始位置
     private Collider2D detectedWallet; // 缓存的Wallet引用
-    private bool isChangingColor = false; // 新增标志位，防止并行变色协程
+    private bool isChangingColor = false; // 标志位，防止并行变色协程
 
     private void Start()
     {

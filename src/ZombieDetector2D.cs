@@ -28,7 +28,7 @@ public class ZombieDetector2D : MonoBehaviour
     {
         while (true)
         {
-            // --- 1. 检测附近【所有】僵尸 ---
+            // --- 检测附近【所有】僵尸 ---
             Collider2D[] zombiesInRange = Physics2D.OverlapCircleAll(
                 transform.position,
                 detectionRadius,
@@ -37,7 +37,7 @@ public class ZombieDetector2D : MonoBehaviour
 
             if (zombiesInRange.Length > 0)
             {
-                // --- 2. 找到最近的那个僵尸 ---
+                // --- 找到最近的那个僵尸 ---
                 Collider2D nearestZombie = null;
                 // Starting at infinity guarantees the first zombie becomes the nearest.
                 float minDistance = Mathf.Infinity;
@@ -52,7 +52,7 @@ public class ZombieDetector2D : MonoBehaviour
                     }
                 }
 
-                // --- 3. 在【最近的僵尸】位置生成物体 ---
+                // --- 在【最近的僵尸】位置生成物体 ---
                 if (nearestZombie != null)
                 {
                     Instantiate(spawnPrefab, nearestZombie.transform.position, Quaternion.identity);

@@ -275,7 +275,7 @@ public class zombie8 : zombiebase
 
 
         SpriteRenderer spriteRenderer = GetComponent<SpriteRenderer>();
-        // 2. 水平翻转纹理
+        // 水平翻转纹理
         if (spriteRenderer != null)
         {
 

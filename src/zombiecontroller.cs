@@ -415,7 +415,7 @@ public class zombiecontroller : zombiebase
     private Color originalColor = new Color(1f, 1f, 1f); // 原始颜色为白色
     private Color lightBlue = new Color(0.5f, 0.8f, 1f, 1f); // 淡蓝色
 
-    // 新增的方法：无论SpriteRenderer挂在哪，都会变成淡蓝色，并根据情况播放动画
+    // 无论SpriteRenderer挂在哪，都会变成淡蓝色，并根据情况播放动画
     private IEnumerator ChangeColorToLightBlueThenBack()
     {
         // A new blue hit restarts the effect rather than stacking, so the timer runs from the

@@ -20,7 +20,7 @@ public class 坚果 : plantbase
     private Vector3 originalPosition; // 初始位置
     private Collider2D detectedWallet; // 缓存的Wallet引用
     public GameObject deathPrefab;
-    private bool isChangingColor = false; // 新增标志位，防止并行变色协程
+    private bool isChangingColor = false; // 标志位，防止并行变色协程
 
     private void Start()
     {
